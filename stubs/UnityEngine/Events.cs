@@ -9,11 +9,15 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
+    public delegate void UnityAction<T0>(T0 arg0);
+
     [Serializable]
     public class PersistentCall
     {
         public Object Target;
         public string MethodName;
+        public bool HasBoolArgument;
+        public bool BoolArgument;
     }
 
     [Serializable]
@@ -34,7 +38,9 @@ namespace UnityEngine.Events
             {
                 if (call.Target)
                 {
-                    call.Target.GetType().GetMethod(call.MethodName, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null).Invoke(call.Target, null);
+                    Type[] parameters = call.HasBoolArgument ? new[] { typeof(bool) } : Type.EmptyTypes;
+                    MethodInfo method = call.Target.GetType().GetMethod(call.MethodName, BindingFlags.Instance | BindingFlags.Public, null, parameters, null);
+                    method.Invoke(call.Target, call.HasBoolArgument ? new object[] { call.BoolArgument } : null);
                 }
             }
             foreach (UnityAction listener in m_Listeners.ToArray())
@@ -55,6 +61,11 @@ namespace UnityEditor.Events
         public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call)
         {
             unityEvent.m_PersistentCalls.Add(new PersistentCall { Target = (Object)call.Target, MethodName = call.Method.Name });
+        }
+
+        public static void AddBoolPersistentListener(UnityEvent unityEvent, UnityAction<bool> call, bool argument)
+        {
+            unityEvent.m_PersistentCalls.Add(new PersistentCall { Target = (Object)call.Target, MethodName = call.Method.Name, HasBoolArgument = true, BoolArgument = argument });
         }
     }
 }

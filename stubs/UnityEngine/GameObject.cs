@@ -14,6 +14,24 @@ namespace UnityEngine
         {
         }
 
+        /// <summary>
+        /// A RectTransform among the types makes a UI object; the other types are added as components.
+        /// </summary>
+        public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0, true)
+        {
+            foreach (Type type in components)
+            {
+                if (type != typeof(RectTransform))
+                {
+                    var component = CreateComponent(type);
+                    if (component is MonoBehaviour behaviour)
+                    {
+                        behaviour.WakeAndEnable();
+                    }
+                }
+            }
+        }
+
         internal GameObject(string name, bool isRect, bool isRoot)
         {
             this.name = name;
@@ -25,6 +43,7 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)m_Components[0];
+        public GameObject gameObject => this;
         public int layer { get; set; }
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => m_ActiveSelf && !m_Destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);

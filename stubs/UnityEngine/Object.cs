@@ -68,6 +68,19 @@ namespace UnityEngine
             return null;
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var found = new List<T>();
+            foreach (Component component in PlayerLoop.Components)
+            {
+                if (component is T match && !component.m_Destroyed && component.gameObject.activeInHierarchy)
+                {
+                    found.Add(match);
+                }
+            }
+            return found.ToArray();
+        }
+
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
@@ -193,7 +206,7 @@ namespace UnityEngine
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool marked = field.IsPublic || field.IsDefined(typeof(SerializeField), true);
-                    if (marked && !field.IsNotSerialized && !field.IsInitOnly && IsSerializable(field.FieldType))
+                    if (marked && (field.Attributes & FieldAttributes.NotSerialized) == 0 && !field.IsInitOnly && IsSerializable(field.FieldType))
                     {
                         fields.Add(field);
                     }
