@@ -9,7 +9,9 @@ using UnityEngine.UI;
 public enum GameState
 {
     None,
-    Playing
+    Playing,
+    Gameover,
+    Complete
 }
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using GLF;
 
 /// <summary>
 /// Plays looping background music on one source and sound effects on a growing set of reusable

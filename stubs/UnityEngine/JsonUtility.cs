@@ -45,7 +45,7 @@ namespace UnityEngine
             }
             if (type.IsPrimitive)
             {
-                return JsonValue.Create(value);
+                return JsonNode.Parse(JsonSerializer.Serialize(value, type));
             }
             Type element = Serializer.ElementType(type);
             if (element != null)

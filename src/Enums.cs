@@ -1,0 +1,50 @@
+/// <summary>
+/// The four weapons, in the order the bullet caches and the weapon catalogue use. The later names
+/// are other names some scripts use for the same values.
+/// </summary>
+public enum BulletType
+{
+    Spear,
+    Bow,
+    Hammer,
+    Knife,
+    BowWeapon = Bow,
+    Bullet = Spear,
+    Missile = Bow,
+    LightningBeam = Hammer
+}
+
+/// <summary>
+/// The five levels of a weapon (GlobalInfo.MaxLevel).
+/// </summary>
+public enum ELevel
+{
+    Level1,
+    Level2,
+    Level3,
+    Level4,
+    Level5
+}
+
+public enum DailyRewardType
+{
+    Coin,
+    Diamond
+}
+
+/// <summary>
+/// The four promo packs; the value is the index into PromoPack.Group and GameData.PromoPackInfors.
+/// </summary>
+public enum PromoPackType
+{
+    Starter,
+    Hero,
+    Ultimate,
+    AllWeapons
+}
+
+public enum TutorialState
+{
+    MoveRight,
+    MoveLeft
+}
