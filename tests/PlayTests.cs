@@ -1,0 +1,143 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>
+/// Play from the first launch: the tutorial, moving, throwing, hits, enemies, waves, pause and revive.
+/// </summary>
+public class PlayTests
+{
+    const string Tutorial = "wait 1;down MoveForward 1500 300;wait 0.6;up MoveForward 1500 300;down MoveBack 200 300;wait 0.6;up MoveBack 200 300";
+
+    static string Screen(string output, int index) => output.Split("-- screen --")[index];
+
+    /// <summary>
+    /// Waits until the enemies have walked in, then throws at the first one's part at that height.
+    /// </summary>
+    static string HitFirstEnemy(Session play, float height, float degrees = 45)
+    {
+        string screen = play.Do(Tutorial + ";wait 12");
+        (float x, float y) = Session.Where(screen, "Enemy");
+        return play.Throw(screen, x, y + height, degrees) + play.Do("wait 1.2");
+    }
+
+    static string Last(string output, string name) => Regex.Match(output, "^" + name + ".*$", RegexOptions.Multiline | RegexOptions.RightToLeft).Value;
+
+    static string WaitForPlayerDeath(Session play)
+    {
+        string screen = string.Empty;
+        for (int i = 0; i < 40 && !Regex.IsMatch(screen, "^Player .* ragdoll", RegexOptions.Multiline); i++)
+        {
+            screen = play.Do("wait 1");
+        }
+        return screen;
+    }
+
+    [Fact]
+    public void TutorialStepsOnHeldMovesAndThenTheFirstWaveComes()
+    {
+        string output = new Launch().Run("wait 1;down MoveForward 1500 300;wait 0.3;show;wait 0.3;show;up MoveForward 1500 300;down MoveBack 200 300;wait 0.6;up MoveBack 200 300;wait 2;show");
+
+        Assert.Contains("hint move right", Screen(output, 1));
+        Assert.Contains("hint move left", Screen(output, 2));
+        Assert.DoesNotContain("Enemy (", Screen(output, 2));
+        Assert.Contains("hint attack", Screen(output, 3));
+        Assert.DoesNotContain("hint move", Screen(output, 3));
+        Assert.Contains("Enemy (", Screen(output, 3));
+    }
+
+    [Fact]
+    public void HoldingTheMoveZonesWalksWithDustAndLettingGoStands()
+    {
+        string output = new Launch().Run("wait 1;down MoveForward 1500 300;wait 1;show;up MoveForward 1500 300;show;down MoveBack 200 300;wait 0.5;show;up MoveBack 200 300");
+
+        Assert.Contains("Player (-2.00, -3.20, 0.00) walk_forward_1 skin default dust", Screen(output, 1));
+        Assert.Contains("Player (-2.00, -3.20, 0.00) idle_1 skin default\n", Screen(output, 2));
+        Assert.Contains("Player (-2.65, -3.20, 0.00) walk_back_1 skin default dust", Screen(output, 3));
+    }
+
+    [Fact]
+    public void AimLaysThePreviewAndTheThrowLandsFadesAndReturnsToItsPool()
+    {
+        using Session play = new Launch().Play();
+        string aiming = play.Do("wait 1;down Aim 607 262;drag Aim 606 262;wait 0.2");
+        string thrown = play.Do("up Aim 606 262");
+        string landed = play.Do("wait 2.5");
+        string faded = play.Do("wait 5.5");
+
+        Assert.Contains("Player (-3.30, -3.20, 0.00) idle_shot_1", aiming);
+        Assert.Contains("aim preview 25 dots from (-2.70, -2.00, 0.00)", aiming);
+        Assert.Contains("AudioSource: play SpearAttack", thrown);
+        Assert.Contains("Player (-3.30, -3.20, 0.00) shot_1", thrown);
+        Assert.Matches(@"SpearBullet1 \(-2\.\d\d, -[12]\.\d\d, 0\.00\) flying", thrown);
+        Assert.DoesNotContain("aim preview", thrown);
+        Assert.Matches(@"SpearBullet1 \([\d.]+, -[\d.]+, 0\.00\) lying", landed);
+        Assert.Contains("effect WeaponShadow", landed);
+        Assert.DoesNotContain("SpearBullet1", faded);
+        Assert.DoesNotContain("WeaponShadow", faded);
+    }
+
+    [Fact]
+    public void HeadHitKillsWithTripleDamageScoresThirtyAndTheGraveComesTwoSecondsLater()
+    {
+        using Session play = new Launch().Play();
+        string hit = HitFirstEnemy(play, 1.6f);
+        string later = play.Do("wait 2");
+
+        Assert.Contains("stuck in HitHead", hit);
+        Assert.EndsWith("ragdoll", Last(hit, "Enemy"));
+        Assert.Contains("ScoreGroup/TxtScore \"30\"", hit);
+        Assert.Matches(@"effect ScoreUp .* 30", hit);
+        Assert.Contains("effect HitEffect", hit);
+        Assert.Contains("UiPool/VoSo(Clone) image VoSo", hit);
+        Assert.Contains("ImgProgress image Progress\n", hit);
+        Assert.DoesNotContain("Enemy (", later);
+        Assert.Contains("effect Rip", later);
+        Assert.Contains("ScoreGroup/TxtDiamond \"1\"", later);
+    }
+
+    [Fact]
+    public void BodyScoresTwentyOtherPartsTenAndNeitherKills()
+    {
+        using Session play = new Launch().Play();
+        string body = HitFirstEnemy(play, 0.85f, 15);
+        (float x, float y) = Session.Where(body, "Enemy");
+        string leg = play.Throw(body, x, y + 0.2f, 10) + play.Do("wait 1.2");
+
+        Assert.Contains("stuck in HitBody", body);
+        Assert.Contains("ScoreGroup/TxtScore \"20\"", body);
+        Assert.Contains("stuck in leg", leg);
+        Assert.Contains("ScoreGroup/TxtScore \"30\"", leg);
+        Assert.DoesNotContain("ragdoll", leg);
+    }
+
+    [Fact]
+    public void TheHammerBouncesOffInsteadOfSticking()
+    {
+        using Session play = new Launch().With("CurrentSelectWeapon", 2).Play();
+        string hit = HitFirstEnemy(play, 1.6f);
+
+        Assert.Contains("AudioSource: play HammerHit", hit);
+        Assert.Contains("ScoreGroup/TxtScore \"30\"", hit);
+        Assert.DoesNotContain("stuck in", hit);
+    }
+
+    [Fact]
+    public void EnemiesWalkInBackOffAimThrowAndKillThePlayerThenReviveComesThreeSecondsLater()
+    {
+        using Session play = new Launch().Play();
+        string walking = play.Do(Tutorial + ";wait 2");
+        string standing = play.Do("wait 10");
+        string tooClose = play.Do("down MoveForward 1500 300;wait 1.5;up MoveForward 1500 300");
+        string dead = WaitForPlayerDeath(play);
+        string before = play.Do("wait 2.9");
+        string revive = play.Do("wait 0.2");
+
+        Assert.Contains("walk_forward_1", Last(walking, "Enemy"));
+        Assert.Matches(@"^Enemy .* (idle_1|idle_shot_1|shot_1) ", Last(standing, "Enemy"));
+        Assert.Contains("walk_back_1", Last(tooClose, "Enemy"));
+        Assert.Contains("AudioSource: play PlayerTakeDam", dead);
+        Assert.Contains("AudioSource: play PlayerDie", dead);
+        Assert.DoesNotContain("Revive/", before);
+        Assert.Contains("Revive/TxtCountDown \"5\"", revive);
+    }
+}
