@@ -295,8 +295,8 @@ public partial class Scene
         go.AddComponent<Rigidbody2D>();
         Art(go, weapon + "Bullet");
         go.AddComponent<PooledObject>();
-        Box(go, 1f, 0.2f, false);
-        Box(Node("Tip", go.transform, 0.45f, 0), 0.2f, 0.2f, false);
+        Box(go, 0.6f, 0.2f, false).offset = new Vector2(-0.2f, 0);
+        Box(Node("Tip", go.transform, 0.4f, 0), 0.2f, 0.2f, false);
 
         BaseBulletHitEvent hit;
         BaseBulletRotation rotation;
