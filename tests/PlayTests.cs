@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -21,6 +22,28 @@ public class PlayTests
     }
 
     static string Last(string output, string name) => Regex.Match(output, "^" + name + ".*$", RegexOptions.Multiline | RegexOptions.RightToLeft).Value;
+
+    /// <summary>
+    /// Throws at the head of the first standing enemy until the screen shows what is awaited.
+    /// </summary>
+    static string FightUntil(Session play, string awaited)
+    {
+        var all = new System.Text.StringBuilder();
+        string screen = play.Do("wait 1");
+        for (int i = 0; i < 30 && !screen.Contains(awaited); i++)
+        {
+            Match enemy = Regex.Match(screen, @"^Enemy \((-?[\d.]+), (-?[\d.]+), 0\.00\) \S+ skin \S+( dust)?$", RegexOptions.Multiline);
+            if (enemy.Success)
+            {
+                float x = float.Parse(enemy.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+                float y = float.Parse(enemy.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture);
+                all.Append(play.Throw(screen, x, y + 1.6f));
+            }
+            screen = play.Do("wait 1.5");
+            all.Append(screen);
+        }
+        return all.ToString();
+    }
 
     static string WaitForPlayerDeath(Session play)
     {
@@ -139,5 +162,94 @@ public class PlayTests
         Assert.Contains("AudioSource: play PlayerDie", dead);
         Assert.DoesNotContain("Revive/", before);
         Assert.Contains("Revive/TxtCountDown \"5\"", revive);
+    }
+
+    [Fact]
+    public void WavesFollowTheLastKillAndTheLastWaveCompletesWithRewardsAndAWeaponUnlock()
+    {
+        var phone = new Launch();
+        using Session play = phone.Play();
+        string first = HitFirstEnemy(play, 1.6f) + play.Do("wait 0.3");
+        string complete = play.Do("wait 3");
+        string counted = play.Do("wait 2");
+        string levelTwo = play.Do("tap ButtonNext;tap ButtonShowDebug;tap ButtonBatTu;tap ButtonHideDebug;wait 8");
+        string waveTwo = FightUntil(play, "TextWave \"Wave 2\"");
+        string done = FightUntil(play, "PopupNotifyUnlockLevel");
+        string equipped = play.Do("tap ButtonEquip");
+
+        Assert.Contains("effect Fireworks", first);
+        Assert.Contains("IronSource: interstitial shown", complete);
+        Assert.Contains("Complete/ButtonNext [button]", complete);
+        Assert.Contains("InforGroup/TxtScore \"30\"", counted);
+        Assert.Contains("InforGroup/TxtDiamond \"1\"", counted);
+        Assert.Contains("TxtTotalRock \"30\"", counted);
+        Assert.Contains("TxtLevel \"Level 2\"", levelTwo);
+        Assert.Contains("TextWave \"Wave 1\"", levelTwo);
+        Assert.Equal(2, Regex.Matches(waveTwo.Substring(0, waveTwo.IndexOf("TextWave \"Wave 2\"")), "AudioSource: play PlayerDie|effect HeadShoot").Count);
+        Assert.Contains("PopupNotifyUnlockLevel/TxtContent \"Bow 3 unlocked!\"", done);
+        Assert.Contains("Complete/ButtonNext [button]", done);
+        Assert.Contains("Equip Done!", equipped);
+        Assert.Equal(1, (int)phone.Prefs["Int"]["CurrentSelectWeapon"]);
+        Assert.Equal(2, (int)phone.Prefs["Int"]["CurrentWeaponLevel"]);
+        Assert.Contains("\"IsOpen\":true", phone.Prefs["String"]["DataMode0"].ToString().Split('}')[2]);
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndThePopupsGoToMenuReplayOrTheNextLevel()
+    {
+        using Session play = new Launch().Play();
+        string paused = play.Do(Tutorial + ";wait 2;tap ButtonPause");
+        string still = play.Do("wait 1");
+        string resumed = play.Do("tap ButtonResume;wait 1");
+        string replayed = play.Do("tap ButtonPause;tap ButtonReplay;wait 0.1");
+        string next = play.Do("tap ButtonShowDebug;tap ButtonShowComplete;tap ButtonHideDebug;wait 3;tap ButtonNext;wait 0.1");
+        string last = play.Do("tap ButtonShowDebug;tap ButtonShowComplete;wait 3;tap ButtonNext;tap ButtonShowComplete;tap ButtonHideDebug;wait 3;tap ButtonNext;wait 0.1");
+        string menu = play.Do("tap ButtonShowDebug;tap ButtonShowComplete;tap ButtonHideDebug;wait 3;tap ButtonReplay;tap ButtonPause;tap ButtonMenu;wait 0.1");
+
+        Assert.Contains("time scale 0", paused);
+        Assert.Contains("Pause/ButtonResume [button]", paused);
+        Assert.Equal(Last(paused, "Enemy"), Last(still, "Enemy"));
+        Assert.Contains("time scale 1", resumed);
+        Assert.DoesNotContain("Pause/", resumed);
+        Assert.NotEqual(Last(still, "Enemy"), Last(resumed, "Enemy"));
+        Assert.Contains("TextWave \"Wave 1\"", replayed);
+        Assert.Contains("ScoreGroup/TxtScore \"0\"", replayed);
+        Assert.StartsWith("Player (-3.30, -3.20, 0.00) idle_1", Last(replayed, "Player"));
+        Assert.Contains("TxtLevel \"Level 2\"", next);
+        Assert.Contains("LevelPage/", last);
+        Assert.DoesNotContain("GamePage/", last);
+        Assert.Contains("LevelPage/", menu);
+        Assert.DoesNotContain("Player (", menu);
+        Assert.Contains("music MenuBackgroundSound", menu);
+    }
+
+    [Fact]
+    public void ReviveCountsDownFromFiveToGameOverOrLetsThePlayerFightOn()
+    {
+        using Session play = new Launch().Play();
+        play.Do(Tutorial);
+        WaitForPlayerDeath(play);
+        string countdown = play.Do("wait 3.5");
+        for (int i = 0; i < 5; i++)
+        {
+            countdown += play.Do("wait 1");
+        }
+        using Session again = new Launch().Play();
+        again.Do(Tutorial);
+        WaitForPlayerDeath(again);
+        string revived = again.Do("wait 3.5;tap ButtonRevive;wait 0.5");
+        using Session declined = new Launch().Play();
+        declined.Do(Tutorial);
+        WaitForPlayerDeath(declined);
+        string over = declined.Do("wait 3.5;tap ButtonNoThanks;wait 5");
+
+        string[] counts = Regex.Matches(countdown, "TxtCountDown \"(\\d)\"").Select(m => m.Groups[1].Value).ToArray();
+        Assert.Equal(new[] { "5", "4", "3", "2", "1" }, counts);
+        Assert.Contains("Gameover/ButtonMenu [button]", countdown.Substring(countdown.LastIndexOf("-- screen --")));
+        Assert.Contains("IronSource: rewarded video shown", revived);
+        Assert.DoesNotContain("Revive/", revived);
+        Assert.Matches(@"^Player \(-3\.30, -3\.20, 0\.00\) idle_1 skin \S+$", Last(revived, "Player"));
+        Assert.Contains("Gameover/ButtonMenu [button]", over);
+        Assert.DoesNotContain("Revive/", over);
     }
 }
