@@ -134,14 +134,19 @@ public class PlayTests
     }
 
     [Fact]
-    public void TheHammerBouncesOffInsteadOfSticking()
+    public void TheHammerBouncesOffAndTheKnifeSticks()
     {
-        using Session play = new Launch().With("CurrentSelectWeapon", 2).Play();
-        string hit = HitFirstEnemy(play, 1.6f);
+        using Session hammer = new Launch().With("CurrentSelectWeapon", 2).Play();
+        string bounced = HitFirstEnemy(hammer, 1.6f);
+        using Session knife = new Launch().With("CurrentSelectWeapon", 3).Play();
+        string slashed = HitFirstEnemy(knife, 1.6f);
 
-        Assert.Contains("AudioSource: play HammerHit", hit);
-        Assert.Contains("ScoreGroup/TxtScore \"30\"", hit);
-        Assert.DoesNotContain("stuck in", hit);
+        Assert.Contains("AudioSource: play HammerHit", bounced);
+        Assert.Contains("ScoreGroup/TxtScore \"30\"", bounced);
+        Assert.DoesNotContain("stuck in", bounced);
+        Assert.Contains("AudioSource: play KnifeHit", slashed);
+        Assert.Contains("KnifeBullet1", slashed);
+        Assert.Contains("stuck in HitHead", slashed);
     }
 
     [Fact]
