@@ -9,7 +9,7 @@ namespace AFramework
     /// </summary>
     public class SingletonMono<T> : MonoBehaviour where T : SingletonMono<T>
     {
-        static T _instance;
+        protected static T _instance;
 
         public static T instance
         {
