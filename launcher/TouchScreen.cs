@@ -61,11 +61,16 @@ public class TouchScreen
     static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
     /// <summary>
-    /// The first active object called NAME, or whose path ends with NAME when it is a path A/B.
+    /// The first active object called NAME, or whose path ends with NAME when it is a path A/B;
+    /// NAME#N is the N-th of those, for items that share a name.
     /// </summary>
     GameObject Find(string name)
     {
-        GameObject found = Find(m_Scene.Root.transform, string.Empty, name);
+        int mark = name.LastIndexOf('#');
+        bool counted = mark > 0 && int.TryParse(name.Substring(mark + 1), out int _);
+        int nth = counted ? int.Parse(name.Substring(mark + 1)) : 1;
+        string wanted = counted ? name.Substring(0, mark) : name;
+        GameObject found = Find(m_Scene.Root.transform, string.Empty, wanted, ref nth);
         if (found == null)
         {
             Console.WriteLine("no active object " + name);
@@ -73,20 +78,20 @@ public class TouchScreen
         return found;
     }
 
-    static GameObject Find(Transform node, string path, string name)
+    static GameObject Find(Transform node, string path, string name, ref int nth)
     {
         if (!node.gameObject.activeSelf)
         {
             return null;
         }
         path = path + "/" + node.name;
-        if (node.name == name || path.EndsWith("/" + name))
+        if ((node.name == name || path.EndsWith("/" + name)) && --nth == 0)
         {
             return node.gameObject;
         }
         foreach (Transform child in node)
         {
-            GameObject found = Find(child, path, name);
+            GameObject found = Find(child, path, name, ref nth);
             if (found != null)
             {
                 return found;
@@ -194,7 +199,7 @@ public class TouchScreen
         foreach (SkeletonAnimation fighter in UnityEngine.Object.FindObjectsOfType<SkeletonAnimation>())
         {
             text.Append(Name(fighter)).Append(' ').Append(fighter.transform.position).Append(' ').Append(fighter.AnimationName);
-            text.Append(" skin ").Append(fighter.skeleton.SkinName);
+            text.Append(" skin ").Append(fighter.skeleton.SkinName).Append(Wear(fighter.skeleton));
             if (fighter.GetComponent<SkeletonRagdoll2D>().IsActive)
             {
                 text.Append(" ragdoll");
@@ -230,6 +235,13 @@ public class TouchScreen
                 text.Append("effect ").Append(Name(effect)).Append(' ').Append(effect.position).Append(score != null ? " " + score.text : string.Empty).Append('\n');
             }
         }
+        foreach (ParticleSystem effect in UnityEngine.Object.FindObjectsOfType<ParticleSystem>())
+        {
+            if (effect.transform.parent == null)
+            {
+                text.Append("effect ").Append(Name(effect)).Append(' ').Append(effect.transform.position).Append('\n');
+            }
+        }
         var music = SoundController.Instance.GetComponent<AudioSource>();
         text.Append("-- sound --\nmusic ").Append(music.clip != null ? music.clip.name : "none").Append(" volume ").Append(music.volume.ToString("0.##")).Append('\n');
         text.Append("time scale ").Append(Time.timeScale).Append('\n');
@@ -237,6 +249,22 @@ public class TouchScreen
     }
 
     static string Name(UnityEngine.Object obj) => obj.name.Replace("(Clone)", string.Empty);
+
+    /// <summary>
+    /// The clothes a skin puts on (mask, shirt, trousers, hat), or nothing for bare ones.
+    /// </summary>
+    static string Wear(Spine.Skeleton skeleton)
+    {
+        var worn = new StringBuilder();
+        foreach (string slot in new[] { "MatNa", "Ao", "VayKho", "Non" })
+        {
+            if (skeleton.Attachments.TryGetValue(slot, out string attachment))
+            {
+                worn.Append(worn.Length == 0 ? " wears " : ",").Append(attachment);
+            }
+        }
+        return worn.ToString();
+    }
 
     /// <summary>
     /// Each active UI object that shows something: its text, its image, whether it is a button.
@@ -274,7 +302,7 @@ public class TouchScreen
         }
         if (skeleton != null)
         {
-            line.Append(" skin ").Append(skeleton.Skeleton.SkinName);
+            line.Append(" skin ").Append(skeleton.Skeleton.SkinName).Append(Wear(skeleton.Skeleton));
         }
         var outline = node.GetComponent<Outline>();
         if (outline != null && outline.enabled)

@@ -20,14 +20,16 @@ public class StartTests
     {
         var phone = new Launch();
         phone.Run("wait 1");
+        phone.With("CurDay", System.DateTime.Now.AddDays(-1).ToShortDateString());
+        using Session later = phone.Play();
 
-        string early = phone.Run("wait 1.5;show");
-        string later = phone.Run("wait 2.5");
+        string early = later.Do("wait 1.5");
+        string checkedDay = later.Do("wait 1");
 
         Assert.Contains("HomePage/ButtonPlay [button]", early);
         Assert.Contains("music MenuBackgroundSound", early);
         Assert.Contains("IronSource: banner shown", early);
         Assert.DoesNotContain("DataTimeNow", early);
-        Assert.Contains("DataTimeNow", later);
+        Assert.Contains("DataTimeNow", checkedDay);
     }
 }
