@@ -35,7 +35,7 @@ public partial class Scene
         ui.SkinPage = BuildSkinPage(c);
         ui.DailyRewardPage = BuildDailyRewardPage(c);
         ui.IapPage = BuildIapPage(c);
-        ui.PromoPack = BuildPromoPack(c);
+        ui.PromoPack = BuildPromoPack(ui.OptionPage.transform);
         ui.OfflineRewardPage = Page<OfflineRewardPage>(c, "OfflineRewardPage");
         ui.OfflineRewardPage.TxtValue1 = Label(ui.OfflineRewardPage.transform, "TxtValue1");
         ui.OfflineRewardPage.TxtValue2 = Label(ui.OfflineRewardPage.transform, "TxtValue2");
@@ -296,13 +296,14 @@ public partial class Scene
         return page;
     }
 
-    PromoPack BuildPromoPack(Transform canvas)
+    PromoPack BuildPromoPack(Transform loadout)
     {
-        var promo = Page<PromoPack>(canvas, "PromoPack");
+        // The offer sits on the loadout page and goes with it.
+        var promo = Page<PromoPack>(loadout, "PromoPack");
         promo.Group = new List<GameObject>();
         for (int i = 0; i < 4; i++)
         {
-            promo.Group.Add(UiNode("Pack" + (i + 1), promo.transform));
+            promo.Group.Add(Picture(promo.transform, "Pack" + (i + 1), "PromoPack" + (i + 1)).gameObject);
         }
         var weapons = promo.Group[3].AddComponent<WeaponGroupPromoPack>();
         foreach (WeaponInfor weapon in m_GameData.WeaponInfors.Weapons)
@@ -351,7 +352,8 @@ public partial class Scene
         debug.Group = UiNode("Group", debug.transform);
         Transform g = debug.Group.transform;
         Btn(g, "ButtonResetAll", debug.ButtonResetAllClick);
-        Btn(g, "ButtonShowDailyReward", debug.ShowDailyReward);
+        // The debug call fills the coin group; the button also opens the page.
+        Btn(g, "ButtonShowDailyReward", canvas.GetComponent<UiManager>().DailyRewardPage.Show, debug.ShowDailyReward);
         Btn(g, "ButtonShowOfflineReward", debug.ShowOfflineReward);
         Btn(g, "ButtonShowGameover", debug.ShowGameover);
         Btn(g, "ButtonShowComplete", debug.ShowComplete);

@@ -23,6 +23,7 @@ public class MainMenu : SingletonUI<MainMenu>
             PlayButton[index].onClick.AddListener(() =>
             {
                 CurrentSelectWeapon = type;
+                GameController.Instance.CurrentSelectWeapon = (int)type;
                 SingletonMono<ActionPhase>.instance.StartGame();
                 gameObject.SetActive(false);
                 SingletonUI<ActionMenu>.instance.gameObject.SetActive(true);
@@ -35,6 +36,7 @@ public class MainMenu : SingletonUI<MainMenu>
             WeaponButton[index].onClick.AddListener(() =>
             {
                 CurrentWeaponLevel = index;
+                GameController.Instance.CurrentWeaponLevel = index;
                 UpdateUI();
             });
         }

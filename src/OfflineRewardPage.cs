@@ -23,7 +23,7 @@ public class OfflineRewardPage : PageBase
     }
     public void ButtonX1Click()
     {
-        StartCoroutine(UiPool.Instance.SpawnRock(transform.position, _value));
+        UiPool.Instance.StartCoroutine(UiPool.Instance.SpawnRock(transform.position, _value));
         Hide();
         TrackingManager.instance.LogOfflineReward(true);
     }
@@ -38,7 +38,7 @@ public class OfflineRewardPage : PageBase
                 {
                     // Only a video that ended with no error pays the bonus; any other result
                     // leaves the popup open.
-                    StartCoroutine(UiPool.Instance.SpawnRock(transform.position, _value *4));
+                    UiPool.Instance.StartCoroutine(UiPool.Instance.SpawnRock(transform.position, _value *4));
                     Hide();
                     TrackingManager.instance.LogOfflineReward(false);
                 }

@@ -138,21 +138,21 @@ public class TrackingManager : SingletonMono<TrackingManager>
 
     public void CountTheNumberOfDaysPlay()
     {
-        string dateCur = PlayerPrefs.GetString("CurDay",string.Empty);
+        string dateCur = PlayerPrefs.GetString("CurDayPlayed",string.Empty);
         if (dateCur != string.Empty)
         {
             // Compares culture-formatted date strings, so a change in device locale can count an
             // extra day.
             if (dateCur != System.DateTime.Now.ToShortDateString())
             {
-                PlayerPrefs.SetString("CurDay", System.DateTime.Now.ToShortDateString());
+                PlayerPrefs.SetString("CurDayPlayed", System.DateTime.Now.ToShortDateString());
                 ++NumberOfDayPlayed;
             }
         }
         else
         {
             // The first run only stores the date; the count stays at its default of 1.
-            PlayerPrefs.SetString("CurDay", System.DateTime.Now.ToShortDateString());
+            PlayerPrefs.SetString("CurDayPlayed", System.DateTime.Now.ToShortDateString());
         }
 
     }

@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         public static string ToJson(object obj, bool prettyPrint = false)
         {
-            return Write(obj, obj.GetType()).ToJsonString(new JsonSerializerOptions { WriteIndented = prettyPrint });
+            return Write(obj, obj.GetType(), true).ToJsonString(new JsonSerializerOptions { WriteIndented = prettyPrint });
         }
 
         public static T FromJson<T>(string json)
@@ -28,9 +28,13 @@ namespace UnityEngine
             Fill(objectToOverwrite, JsonNode.Parse(json).AsObject());
         }
 
-        static JsonNode Write(object value, Type type)
+        /// <summary>
+        /// The object handed to ToJson is written by its fields even when it is a UnityEngine.Object (an
+        /// asset or a behaviour), as Unity does; references below it are written as names.
+        /// </summary>
+        static JsonNode Write(object value, Type type, bool root = false)
         {
-            if (typeof(Object).IsAssignableFrom(type))
+            if (!root && typeof(Object).IsAssignableFrom(type))
             {
                 var reference = value as Object;
                 return JsonValue.Create(reference ? reference.name : string.Empty);
