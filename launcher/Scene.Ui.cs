@@ -150,6 +150,7 @@ public partial class Scene
         GameObject notice = UiNode("WaveNotify", p);
         page.TxtWave2 = Label(notice.transform, "TxtWave2");
         Set(page, "_ani", notice.AddComponent<Animator>());
+        notice.SetActive(false);
         page.ScoreGroup = UiNode("ScoreGroup", p);
         page.TxtScore = Label(page.ScoreGroup.transform, "TxtScore");
         page.TxtDiamond = Label(page.ScoreGroup.transform, "TxtDiamond");

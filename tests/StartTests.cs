@@ -32,4 +32,22 @@ public class StartTests
         Assert.DoesNotContain("DataTimeNow", early);
         Assert.Contains("DataTimeNow", checkedDay);
     }
+
+    [Fact]
+    public void ProgressAndTheEquippedWeaponAndSkinSurviveARelaunch()
+    {
+        var phone = new Launch().With("IsFirstPlay", 0).With("TotalRock", 250).With("TotalDiamond", 60);
+        phone.Run("wait 1;tap ButtonShowDebug;tap ButtonUnlockAllLevel;tap ButtonHideDebug;tap ButtonPlay;wait 0.2;tap TabWeapon;wait 0.5;"
+            + "down MyScroll1 1000 500;drag MyScroll1 800 500;up MyScroll1 800 500;wait 1.5;tap ButtonRock;wait 0.2;tap WeaponItem(Clone);wait 0.2;"
+            + "tap TabSkin;wait 0.2;tap SkinItem(Clone)/ButtonDiamond;tap SkinItem(Clone)/ButtonUse;wait 0.2");
+
+        string relaunch = phone.Run("wait 1;tap ButtonPlay;wait 0.2;show;tap TabPlay;wait 0.5;show");
+
+        Assert.Contains("OptionPage/ImgWeapon image spear_2", relaunch);
+        Assert.Contains("OptionPage/Character skin default wears ao_1,non_1", relaunch);
+        Assert.Contains("TxtTotalRock \"50\"", relaunch);
+        Assert.Contains("TxtTotalDiamond \"10\"", relaunch);
+        Assert.Contains("LevelItem(Clone)/Child/TxtLevel \"3\"\n", relaunch);
+        Assert.DoesNotContain("tinted", relaunch);
+    }
 }
