@@ -56,11 +56,11 @@ public class IronSource
     {
         if (!_videoAvailable)
         {
-            IronSourceEvents.RaiseRewardedVideoShowFailed(new IronSourceError(509, "No ads to show"));
+            IronSourceEvents.RaiseRewardedVideoShowFailed(new IronSourceError());
             return;
         }
         UnityEngine.Debug.Log("IronSource: rewarded video shown");
-        IronSourceEvents.RaiseRewardedVideoShown(new IronSourcePlacement("DefaultRewardedVideo", "Reward", 1));
+        IronSourceEvents.RaiseRewardedVideoShown(new IronSourcePlacement());
     }
 
     public bool isInterstitialReady()
@@ -77,7 +77,7 @@ public class IronSource
     {
         if (!_interstitialReady)
         {
-            IronSourceEvents.RaiseInterstitialShowFailed(new IronSourceError(509, "No ads to show"));
+            IronSourceEvents.RaiseInterstitialShowFailed(new IronSourceError());
             return;
         }
         _interstitialReady = false;

@@ -77,40 +77,15 @@ public static class IronSourceAdUnits
 
 public class IronSourceError
 {
-    public IronSourceError(int code, string description)
-    {
-        Code = code;
-        Description = description;
-    }
-
-    public int Code { get; }
-    public string Description { get; }
 }
 
 public class IronSourcePlacement
 {
-    public IronSourcePlacement(string placementName, string rewardName, int rewardAmount)
-    {
-        PlacementName = placementName;
-        RewardName = rewardName;
-        RewardAmount = rewardAmount;
-    }
-
-    public string PlacementName { get; }
-    public string RewardName { get; }
-    public int RewardAmount { get; }
 }
 
 public class IronSourceBannerSize
 {
-    public static readonly IronSourceBannerSize BANNER = new IronSourceBannerSize("BANNER");
-
-    private IronSourceBannerSize(string description)
-    {
-        Description = description;
-    }
-
-    public string Description { get; }
+    public static readonly IronSourceBannerSize BANNER = new IronSourceBannerSize();
 }
 
 public enum IronSourceBannerPosition

@@ -33,12 +33,6 @@ namespace UnityEngine
             set => m_LocalPosition = value;
         }
 
-        public Quaternion localRotation
-        {
-            get => m_LocalRotation;
-            set => m_LocalRotation = value;
-        }
-
         public Vector3 localScale
         {
             get => m_LocalScale;
