@@ -9,28 +9,24 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            var tween = new Tweener(target, duration);
-            float start = 0f;
-            tween.Begin = () => start = target.color.a;
-            tween.Apply = p =>
-            {
-                Color c = target.color;
-                c.a = start + (endValue - start) * p;
-                target.color = c;
-            };
-            return tween;
+            return Fade(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
+            return Fade(target, () => target.color, c => target.color = c, endValue, duration);
+        }
+
+        static Tweener Fade(Object target, System.Func<Color> get, System.Action<Color> set, float endValue, float duration)
+        {
             var tween = new Tweener(target, duration);
             float start = 0f;
-            tween.Begin = () => start = target.color.a;
+            tween.Begin = () => start = get().a;
             tween.Apply = p =>
             {
-                Color c = target.color;
+                Color c = get();
                 c.a = start + (endValue - start) * p;
-                target.color = c;
+                set(c);
             };
             return tween;
         }
