@@ -206,7 +206,7 @@ namespace UnityEngine
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool marked = field.IsPublic || field.IsDefined(typeof(SerializeField), true);
-                    if (marked && (field.Attributes & FieldAttributes.NotSerialized) == 0 && !field.IsInitOnly && IsSerializable(field.FieldType))
+                    if (marked && !field.IsDefined(typeof(NonSerializedAttribute), false) && !field.IsInitOnly && IsSerializable(field.FieldType))
                     {
                         fields.Add(field);
                     }
