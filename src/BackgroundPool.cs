@@ -6,13 +6,10 @@ using PathologicalGames;
 /// </summary>
 public class BackgroundPool : MonoBehaviour
 {
-    public static BackgroundPool Instance;
-
     public static SpawnPool Pool;
 
     void Awake()
     {
-        Instance = this;
         Pool = gameObject.AddComponent<SpawnPool>();
     }
 }
