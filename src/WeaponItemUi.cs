@@ -43,8 +43,6 @@ public class WeaponItemUi : BaseScrollItemUi
     {
         if (UnlockData.IsUnlock)
         {
-            // Compares against this item's catalog index; the page writes WeaponLevel into
-            // CurrentWeaponIndex.
             if (WeaponIndex == GameController.Instance.CurrentWeaponIndex)
             {
                 SetSelectState();
@@ -58,7 +56,7 @@ public class WeaponItemUi : BaseScrollItemUi
 
     public void UpdateWeapon()
     {
-        int newLevel = 0;
+        SetUnLockState(UnlockData.IsUnlock);
     }
 
     public void OnWeaponItemClick()

@@ -157,9 +157,7 @@ public class WeaponPage : PageBase
                 Hide();
                 GameController.Instance.CurrentSelectWeapon = (int)weaponItemUi.WeaponType;
                 GameController.Instance.CurrentWeaponLevel = weaponItemUi.WeaponLevel;
-                // Set from the level, so this matches the item's catalog index only while both
-                // agree.
-                GameController.Instance.CurrentWeaponIndex = weaponItemUi.WeaponLevel;
+                GameController.Instance.CurrentWeaponIndex = weaponItemUi.WeaponIndex;
                 SoundExt.PlaySound(SoundController.Instance.ButtonPress);
                 OptionPage.IsNeedUpdate = true;
                 UiManager.Instance.OptionPage.Show();

@@ -76,18 +76,22 @@ public class MenuTests
     [Fact]
     public void WeaponShopSellsTheCentredLevelAndEquippingShowsItOnTheLoadout()
     {
-        var phone = Phone(250);
-        string[] screens = Screens(phone.Run(Loadout + "tap TabWeapon;wait 0.5;" + Flick + "show;tap ButtonRock;wait 0.2;tap WeaponItem(Clone);wait 0.2;show"));
+        var phone = Phone(350);
+        string[] screens = Screens(phone.Run(Loadout + "tap TabWeapon;wait 0.5;show;tap WeaponItem(Clone)#5;wait 1.5;show;tap ButtonRock;wait 0.2;tap WeaponItem(Clone)#5;wait 0.2;show"));
+        string relaunch = phone.Run(Loadout + "tap TabWeapon;wait 0.5;" + Flick + "show");
 
-        Assert.Contains("WeaponPage/TxtWeaponName \"Spear 2\"", screens[0]);
-        Assert.Contains("WeaponPage/TxtWeaponPrice \"2\"", screens[0]);
-        Assert.Contains("PopupUnlock/ButtonRock/TxtPrice \"200\"", screens[0]);
-        Assert.Contains("OptionPage/ImgWeapon image spear_2", screens[1]);
-        Assert.Contains("OptionPage/TxtPower \"2\"", screens[1]);
-        Assert.Contains("TxtTotalRock \"50\"", screens[1]);
+        Assert.Contains("WeaponPage/TxtWeaponName \"Spear 1\"", screens[0]);
+        Assert.DoesNotContain("PopupUnlock", screens[0]);
+        Assert.Contains("WeaponPage/TxtWeaponName \"Bow 1\"", screens[1]);
+        Assert.Contains("WeaponPage/TxtWeaponPrice \"1\"", screens[1]);
+        Assert.Contains("PopupUnlock/ButtonRock/TxtPrice \"300\"", screens[1]);
+        Assert.Contains("OptionPage/ImgWeapon image bow_1", screens[2]);
+        Assert.Contains("TxtTotalRock \"50\"", screens[2]);
         Assert.Equal(50, SavedInt(phone, "TotalRock"));
-        Assert.Equal(1, SavedInt(phone, "CurrentWeaponLevel"));
-        Assert.True(Saved(phone, "Spear", 1)["IsUnlock"].GetValue<bool>());
+        Assert.Equal(1, SavedInt(phone, "CurrentSelectWeapon"));
+        Assert.True(Saved(phone, "Bow", 0)["IsUnlock"].GetValue<bool>());
+        Assert.Matches("Icon image bow_1\n.*ImgState image Unlocked", relaunch);
+        Assert.Single(Regex.Matches(relaunch, "ImgState image Unlocked"));
     }
 
     [Fact]

@@ -52,9 +52,10 @@ public class PaidPurchaseTests : InProcessTest
             Assert.Contains("TxtTotalDiamond \"250\"", Do("tap IapItem(Clone)/ButtonBuy;tap IapPage/ButtonClose"));
             Assert.Equal(250, GameData.TotalDiamond);
 
+            Assert.True(IronSource.Agent.IsBannerShown);
             string screen = Do("tap ButtonRemoveAds");
             Assert.Equal(1, PlayerPrefs.GetInt("RMS"));
-            Assert.False(AdsManager.instance.IsBannerShowing());
+            Assert.False(IronSource.Agent.IsBannerShown);
             Assert.Contains("ButtonRemoveAds [button, disabled]", screen);
 
             screen = Do("tap TabSkin;wait 0.2;tap SkinItem(Clone)/ButtonBuy");
