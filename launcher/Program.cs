@@ -47,6 +47,11 @@ public static class Program
                 Debug.LogException(e is TargetInvocationException inner ? inner.InnerException : e);
             }
         }
+        // Leaving the app pauses it first, as on a phone; when the game quits itself nothing more is sent.
+        if (!PlayerLoop.QuitRequested)
+        {
+            PlayerLoop.SendApplicationPause(true);
+        }
         return 0;
     }
 
