@@ -240,6 +240,7 @@ public class ActionPhase : SingletonMono<ActionPhase>
 #elif MODEL2D
         Player.InitCharacter((BulletType) GameController.Instance.CurrentSelectWeapon, GameController.Instance.CurrentWeaponLevel);
 #endif
+        Player.UpdateSkin();
         Player.PlayAnim(Player.IdleAnim,true);
         Player.ResetHp();
     }

@@ -114,6 +114,7 @@ public class GameController : MonoBehaviour
     {
         UiManager.Instance.HideTotalCoin();
         Score = 0;
+        Diamond = 0;
         SoundExt.PlayMusicLoop(SoundController.Instance.InGameSound);
         // Restores normal time before the run starts.
         Time.timeScale = 1;

@@ -91,9 +91,9 @@ public class OfflineEarningManager : MonoBehaviour
         }
         else
         {
-            // Resuming before the first delayed check is skipped, so the reward is not shown twice
-            // at startup.
-            if (_isInited)
+            // Resuming before the first delayed check, or while the reward popup is open, is
+            // skipped, so the reward is not shown twice.
+            if (_isInited && !UiManager.Instance.OfflineRewardPage.gameObject.activeInHierarchy)
                 CheckOfflineEarning();
         }
     }

@@ -170,14 +170,14 @@ public class PopupPage : PageBase
         TxtCountDown.text = "5";
         for (int i = 0; i <= 5; i++)
         {
+            // WaitForSeconds follows the time scale, so the countdown stalls while the game is
+            // paused.
+            yield return w;
             if (countDown < 0)
             {
                 SetGameover();
                 yield break;
             }
-            // WaitForSeconds follows the time scale, so the countdown stalls while the game is
-            // paused.
-            yield return w;
             TxtCountDown.text = countDown.ToString();
             countDown--;
         }

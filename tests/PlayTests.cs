@@ -190,6 +190,7 @@ public class PlayTests
         Assert.Contains("TxtTotalRock \"30\"", counted);
         Assert.Contains("TxtLevel \"Level 2\"", levelTwo);
         Assert.Contains("TextWave \"Wave 1\"", levelTwo);
+        Assert.Contains("ScoreGroup/TxtDiamond \"0\"", levelTwo);
         Assert.Equal(2, Regex.Matches(waveTwo.Substring(0, waveTwo.IndexOf("TextWave \"Wave 2\"")), "AudioSource: play PlayerDie|effect HeadShoot").Count);
         Assert.Contains("PopupNotifyUnlockLevel/TxtContent \"Bow 3 unlocked!\"", done);
         Assert.Contains("Complete/ButtonNext [button]", done);
@@ -235,7 +236,7 @@ public class PlayTests
         play.Do(Tutorial);
         WaitForPlayerDeath(play);
         string countdown = play.Do("wait 3.5");
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < 6; i++)
         {
             countdown += play.Do("wait 1");
         }
@@ -243,17 +244,19 @@ public class PlayTests
         again.Do(Tutorial);
         WaitForPlayerDeath(again);
         string revived = again.Do("wait 3.5;tap ButtonRevive;wait 0.5");
+        string fighting = string.Concat(Enumerable.Range(0, 8).Select(i => again.Do("wait 0.5")));
         using Session declined = new Launch().Play();
         declined.Do(Tutorial);
         WaitForPlayerDeath(declined);
         string over = declined.Do("wait 3.5;tap ButtonNoThanks;wait 5");
 
         string[] counts = Regex.Matches(countdown, "TxtCountDown \"(\\d)\"").Select(m => m.Groups[1].Value).ToArray();
-        Assert.Equal(new[] { "5", "4", "3", "2", "1" }, counts);
+        Assert.Equal(new[] { "5", "4", "3", "2", "1", "0" }, counts);
         Assert.Contains("Gameover/ButtonMenu [button]", countdown.Substring(countdown.LastIndexOf("-- screen --")));
         Assert.Contains("IronSource: rewarded video shown", revived);
         Assert.DoesNotContain("Revive/", revived);
-        Assert.Matches(@"^Player \(-3\.30, -3\.20, 0\.00\) idle_1 skin \S+$", Last(revived, "Player"));
+        Assert.Equal("Player (-3.30, -3.20, 0.00) idle_1 skin default", Last(revived, "Player"));
+        Assert.Matches("(?m)^SpearBullet1 .* flying$", fighting);
         Assert.Contains("Gameover/ButtonMenu [button]", over);
         Assert.DoesNotContain("Revive/", over);
     }

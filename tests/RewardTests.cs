@@ -62,12 +62,13 @@ public class RewardTests
         var once = Later().With("LastTimeQuit", Away(2));
         var fourfold = Later().With("LastTimeQuit", Away(2));
 
-        string offer = once.Run("wait 1.2;show;tap ButtonX1;wait 3;show");
+        string offer = once.Run("wait 1.2;pause;resume;show;tap ButtonX1;wait 3;show");
         string video = fourfold.Run("wait 1.2;tap ButtonX4;wait 3;show");
 
         Assert.Contains("OfflineRewardPage/TxtValue1 \"8\"", offer);
         Assert.Contains("OfflineRewardPage/TxtValue2 \"32\"", offer);
         Assert.Contains("time scale 0", offer);
+        Assert.Contains("time scale 1", offer);
         Assert.Contains("Facebook: event OfflineReward ClaimX1=1", offer);
         Assert.Equal(8, Int(once, "TotalRock"));
         Assert.Contains("Facebook: event Ads Reward=X4OfflineReward", video);

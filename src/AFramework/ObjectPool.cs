@@ -70,6 +70,7 @@ namespace AFramework
         public void ReturnObject(PooledObject obj)
         {
             obj.gameObject.SetActive(false);
+            obj.transform.SetParent(null);
             if (!_free.Contains(obj))
             {
                 _free.Add(obj);
