@@ -33,8 +33,8 @@ public class DailyRewardPage : PageBase
 
     void Awake()
     {
-        // Reads the stored index once. Every reward lookup below goes through this copy, not
-        // through CurDailyReward.
+        // Reads the stored index; CheckDailyBonus refreshes this copy when the day advances, and
+        // every reward lookup below goes through it.
         _curDay = CurDailyReward;
         ButtonX2Bonus.GetComponent<Button>().onClick.AddListener(X2BonusClick);
         // The x2 button stays hidden until the base reward is claimed in Process.
@@ -62,6 +62,7 @@ public class DailyRewardPage : PageBase
                 CurDailyReward++;
                 // Wraps to the first entry. With 7 days, index 6 becomes 7, then 0.
                 if (CurDailyReward >= Days.Count) CurDailyReward = 0;
+                _curDay = CurDailyReward;
                 PlayerPrefs.SetString("CurDay", DateTime.Now.ToShortDateString());
                 SoundExt.PlaySound(SoundController.Instance.ShowDailyBonus);
                 Show();

@@ -60,7 +60,22 @@ public sealed class Launch
     /// <summary>
     /// A launch played a step at a time, for a player who looks at the screen before acting.
     /// </summary>
-    public Session Play(int seed = 1) => new Session(Start(seed, null));
+    public Session Play(int seed = 1, string workingDirectory = null) => new Session(Start(seed, workingDirectory));
+
+    /// <summary>
+    /// A working folder holding a copy of the data assets, which the launcher reads in place of its
+    /// own.
+    /// </summary>
+    public static string FolderWithData()
+    {
+        string work = Path.Combine(Path.GetTempPath(), "work-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(work, "data"));
+        foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))
+        {
+            File.Copy(file, Path.Combine(work, "data", Path.GetFileName(file)));
+        }
+        return work;
+    }
 }
 
 public sealed class Session : IDisposable

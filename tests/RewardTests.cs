@@ -32,14 +32,14 @@ public class RewardTests
         string claimed = play.Do("tap ButtonGet;tap ButtonX2Bonus;wait 3;tap ButtonDone;wait 0.5");
 
         Assert.Contains("AudioSource: play ShowDailyBonus", popup);
-        Assert.Contains("DailyRewardPage/CoinGroup/TxtCoinValue \"100\"", popup);
+        Assert.Contains("DailyRewardPage/CoinGroup/TxtCoinValue \"200\"", popup);
         Assert.Contains("DailyRewardPage/ButtonGet [button]", popup);
         Assert.Contains("Facebook: event DailyReward rewardType=Coin rewardBy=normal", claimed);
         Assert.Contains("IronSource: rewarded video shown", claimed);
         Assert.Contains("Facebook: event DailyReward rewardType=Coin rewardBy=video", claimed);
         Assert.Contains("AudioSource: play GetDailyBonus", claimed);
         Assert.DoesNotContain("DailyRewardPage", claimed.Split("-- screen --")[1]);
-        Assert.Contains("TxtTotalRock \"200\"", claimed);
+        Assert.Contains("TxtTotalRock \"400\"", claimed);
         Assert.Equal(1, Int(phone, "CurDailyReward"));
         Assert.Equal(Today, phone.Prefs["String"]["CurDay"].GetValue<string>());
     }
@@ -49,10 +49,10 @@ public class RewardTests
     {
         var phone = Later(Yesterday).With("CurDailyReward", 6);
 
-        string screen = phone.Run("wait 2.5;show;tap ButtonGet;wait 2;show");
+        string screen = phone.Run("wait 2.5;show;tap ButtonGet;wait 3;show");
 
-        Assert.Contains("DailyRewardPage/DiamondGroup/TxtDiamondValue \"20\"", screen);
-        Assert.Contains("TxtTotalDiamond \"20\"", screen);
+        Assert.Contains("DailyRewardPage/CoinGroup/TxtCoinValue \"100\"", screen);
+        Assert.Contains("TxtTotalRock \"100\"", screen);
         Assert.Equal(0, Int(phone, "CurDailyReward"));
     }
 
@@ -251,12 +251,7 @@ public class ToolTests
     [Fact]
     public void EditorMenusRandomiseTheWeaponsIntoDataAndShakeTheCamera()
     {
-        string work = Path.Combine(Path.GetTempPath(), "editor-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(Path.Combine(work, "data"));
-        foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))
-        {
-            File.Copy(file, Path.Combine(work, "data", Path.GetFileName(file)));
-        }
+        string work = Launch.FolderWithData();
 
         string output = new Launch().Run("wait 0.5;menu Random Weapon Price;menu Random Weapon Dame;menu ShakeCam1;wait 0.05;show;wait 1;show;menu ShakeCam2;wait 0.05;show", workingDirectory: work);
 
