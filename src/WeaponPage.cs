@@ -237,6 +237,7 @@ public class WeaponPage : PageBase
             ButtonIap.SetActive(false);
             ButtonRock.SetActive(false);
             ButtonReward.SetActive(false);
+            ButtonDiamond.SetActive(false);
             return;
         }
         else

@@ -137,11 +137,12 @@ public class MenuTests
     public void LevelRequirementNotReadyAndUnpaidPurchasesUnlockNothing()
     {
         var phone = Phone(5000, 5000);
-        string[] screens = Screens(phone.Run(Loadout + "tap TabWeapon;wait 0.5;tap WeaponItem(Clone)#7;wait 2;show;tap WeaponItem(Clone)#13;wait 2;tap WeaponItem(Clone)#13;show;"
+        string[] screens = Screens(phone.Run(Loadout + "tap TabWeapon;wait 0.5;tap WeaponItem(Clone)#8;wait 2;tap WeaponItem(Clone)#7;wait 2;show;tap WeaponItem(Clone)#13;wait 2;tap WeaponItem(Clone)#13;show;"
             + "tap WeaponItem(Clone)#19;wait 2;tap ButtonIap;show;tap WeaponPage/ButtonBack;tap TabSkin;wait 0.2;tap SkinItem(Clone)/ButtonBuy;show"));
 
         Assert.Contains("ButtonLevelUnlock/TxtRequireLevel \"Require\\n Level 2\"", screens[0]);
         Assert.DoesNotContain("ButtonRock", screens[0]);
+        Assert.DoesNotContain("ButtonDiamond", screens[0]);
         Assert.Contains("WeaponPage/TxtWeaponName \"Hammer 4\"", screens[1]);
         Assert.Contains("NotifyManager/Group/TxtContent \"Coming Soon!\"", screens[1]);
         Assert.DoesNotContain("PopupUnlock", screens[1]);
