@@ -71,8 +71,8 @@ public partial class Scene
     void BuildGlobalInfo(Transform root)
     {
         var info = Node("GlobalInfo", root).AddComponent<GlobalInfo>();
-        info.DamageLayer = 1 << EnemyBulletTipLayer;
-        info.DamageLayerEnemy = 1 << PlayerBulletTipLayer;
+        info.DamageLayer = 1 << PlayerBodyLayer;
+        info.DamageLayerEnemy = 1 << EnemyBodyLayer;
         info.PlayerLayer = (1 << PlayerBodyLayer) | (1 << PlayerHitAreaLayer);
         info.HitAreaLayer = 1 << PlayerHitAreaLayer;
         info.HitAreaLayerEnemy = 1 << EnemyHitAreaLayer;

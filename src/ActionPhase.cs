@@ -32,12 +32,12 @@ public class ActionPhase : SingletonMono<ActionPhase>
         CanRevive = true;
         SingletonMono<GlobalInfo>.instance.EnemySpawnMinY = MapManager.Instance.MinY;
         SingletonMono<GlobalInfo>.instance.EnemySpawnMaxY = MapManager.Instance.MaxY;
-        Enemies.Clear();
         CurWaveIndex = 0;
         TotalEnemiesInScene = 0;
         CurLevelInfor = MapManager.Instance.Levels[GameController.Instance.CurLevelPlay];
         TotalWave = CurLevelInfor.Waves.Count;
         StopGame();
+        Enemies.Clear();
 
         // Init character
         Player = SingletonMono<MyPoolManager>.instance.GetPlayer();
@@ -162,6 +162,9 @@ public class ActionPhase : SingletonMono<ActionPhase>
 
         CurWaveIndex++;
         IsEndWave = true;
+        // A wave whose last enemy waited for the scene to clear ends with no enemy left to call
+        // for the next one.
+        if (TotalEnemiesInScene == 0) SpawnEnemy();
     }
     
 

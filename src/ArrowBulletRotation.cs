@@ -38,8 +38,8 @@ public class ArrowBulletRotation : BaseBulletRotation
 
     public override void Fire(Vector2 _dir)
     {
-        // Mirrors the sprite for leftward shots so it is not drawn upside down.
-        transform.localScale = new Vector3(_dir.x >= 0 ? 1 : -1, 1, 1);
+        // Flips the sprite vertically for leftward shots so it is not drawn upside down.
+        transform.localScale = new Vector3(1, _dir.x >= 0 ? 1 : -1, 1);
         float angle = Mathf.Atan2(_dir.y, _dir.x) * Mathf.Rad2Deg + AngleOffset;
         transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
         enabled = true;

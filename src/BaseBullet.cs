@@ -65,6 +65,12 @@ public class BaseBullet : MonoBehaviour
     {
         _renderer.DOKill();
         ActionPhase.EventOnStopGame -= TryReturnToPool;
+        // A projectile put away before its fade ends releases its shadow here.
+        if (Shadow != null)
+        {
+            EffectPool.Pool.Despawn(Shadow);
+            Shadow = null;
+        }
 
     }
 
@@ -160,8 +166,9 @@ public class BaseBullet : MonoBehaviour
         obj.TrajectoryHandler.Fire(velocity);
         obj.RotationHandler.Fire(velocity);
         obj.StartCoroutine(obj.CRSetColliderStatusByRange(true, HideColliderDistance));
-        // Neither IsEnemyBullet nor the layers are set here, so they keep whatever the pooled
-        // instance last had.
+        // The side comes from this prefab, which InitCharacter marks for its shooter.
+        obj.IsEnemyBullet = IsEnemyBullet;
+        obj.SetLayerMask(!IsEnemyBullet);
         obj.InitPosition(_pos, targetPosition);
     }
     public void TryReturnToPool()

@@ -41,7 +41,7 @@ public class BaseBulletHitEvent : MonoBehaviour
         {
             filterLayer = SingletonMono<GlobalInfo>.instance.DamageLayerEnemy;
         }
-        if ((1 << collision.otherCollider.gameObject.layer & filterLayer) != 0)
+        if ((1 << collision.collider.gameObject.layer & filterLayer) != 0)
         {
             BaseCharacter characterController = null;
             Transform current = collision.transform;

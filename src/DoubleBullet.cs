@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Fires two pooled bullets side by side instead of itself. This instance only supplies the pool
-/// and, in FireAuto, the trajectory calculation.
+/// and, in FireAuto, the trajectory calculation and the side.
 /// </summary>
 public class DoubleBullet : BaseBullet
 {
@@ -24,6 +24,8 @@ public class DoubleBullet : BaseBullet
 		// The coroutine runs on the pooled bullet, so it lives and stops with that bullet rather
 		// than with this prefab instance.
 		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, 3));
+		bullet.IsEnemyBullet = isEnemyBullet;
+		bullet.SetLayerMask(!isEnemyBullet);
 		bullet.BulletType = type;
 
 		bullet = pool.GetObject().GetComponent<BaseBullet>();
@@ -34,6 +36,8 @@ public class DoubleBullet : BaseBullet
 		bullet.RotationHandler.Fire(_dir);
 		bullet.InitPosition(SingletonMono<ActionPhase>.instance.Player.transform.position, targetPosition);
 		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, 3));
+		bullet.IsEnemyBullet = isEnemyBullet;
+		bullet.SetLayerMask(!isEnemyBullet);
 		bullet.BulletType = type;
 	}
 
@@ -49,6 +53,8 @@ public class DoubleBullet : BaseBullet
 		bullet.RotationHandler.Fire(_forceVector);
 		bullet.InitPosition(SingletonMono<ActionPhase>.instance.Player.transform.position, targetPosition);
 		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, 3));
+		bullet.IsEnemyBullet = isEnemyBullet;
+		bullet.SetLayerMask(!isEnemyBullet);
 
 		bullet = pool.GetObject().GetComponent<BaseBullet>();
 		bullet.SetPos(_pos + val1);
@@ -57,6 +63,8 @@ public class DoubleBullet : BaseBullet
 		bullet.RotationHandler.Fire(_forceVector);
 		bullet.InitPosition(SingletonMono<ActionPhase>.instance.Player.transform.position, targetPosition);
 		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, 3));
+		bullet.IsEnemyBullet = isEnemyBullet;
+		bullet.SetLayerMask(!isEnemyBullet);
 	}
 
 	public override void FireAuto(Vector3 _pos, Vector3 _target, float _flytime, Vector3 targetPosition)
@@ -74,6 +82,8 @@ public class DoubleBullet : BaseBullet
 		bullet.RotationHandler.Fire(normalized);
 		bullet.InitPosition(SingletonMono<ActionPhase>.instance.Player.transform.position, targetPosition);
 		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, 3));
+		bullet.IsEnemyBullet = IsEnemyBullet;
+		bullet.SetLayerMask(!IsEnemyBullet);
 
 		bullet = pool.GetObject().GetComponent<BaseBullet>();
 		bullet.SetPos(_pos + val1);
@@ -82,5 +92,7 @@ public class DoubleBullet : BaseBullet
 		bullet.RotationHandler.Fire(normalized);
 		bullet.InitPosition(SingletonMono<ActionPhase>.instance.Player.transform.position, targetPosition);
 		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, 3));
+		bullet.IsEnemyBullet = IsEnemyBullet;
+		bullet.SetLayerMask(!IsEnemyBullet);
 	}
 }

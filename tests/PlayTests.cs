@@ -1,5 +1,8 @@
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -150,6 +153,30 @@ public class PlayTests
     }
 
     [Fact]
+    public void TheBowsDoubleArrowsHitAnEnemyHoldingTheSameBowAndALastEnemyThatWaitsStillEndsTheLevel()
+    {
+        string work = Launch.FolderWithData();
+        string level = Path.Combine(work, "data", "Level1.json");
+        JsonNode data = JsonNode.Parse(File.ReadAllText(level));
+        JsonNode enemy = data["Waves"][0]["Enemies"][0];
+        enemy["Type"] = 1;
+        enemy["Level"] = 4;
+        enemy["IsWait"] = true;
+        File.WriteAllText(level, data.ToJsonString());
+        using Session play = new Launch().With("CurrentSelectWeapon", 1).With("CurrentWeaponLevel", 4).Play(workingDirectory: work);
+
+        string screen = play.Do(Tutorial + ";wait 15");
+        (float x, float y) = Session.Where(screen, "Enemy");
+        string hit = play.Throw(screen, x, y + 1.6f) + play.Do("wait 1.2");
+        string complete = play.Do("wait 3");
+
+        Assert.Equal(2, Regex.Matches(screen, "(?m)^BowBullet5 .* (flying|lying)$").Count);
+        Assert.Matches("(?m)^BowBullet5 .* stuck in HitHead$", hit);
+        Assert.EndsWith("ragdoll", Last(hit, "Enemy"));
+        Assert.Contains("Complete/ButtonNext [button]", complete);
+    }
+
+    [Fact]
     public void EnemiesWalkInBackOffAimThrowAndKillThePlayerThenReviveComesThreeSecondsLater()
     {
         using Session play = new Launch().Play();
@@ -259,5 +286,20 @@ public class PlayTests
         Assert.Matches("(?m)^SpearBullet1 .* flying$", fighting);
         Assert.Contains("Gameover/ButtonMenu [button]", over);
         Assert.DoesNotContain("Revive/", over);
+    }
+}
+
+public class ArrowTests : InProcessTest
+{
+    [Fact]
+    public void AnArrowThrownLeftPointsLeftAndStaysUpright()
+    {
+        var arrow = new GameObject("Arrow");
+        arrow.AddComponent<Rigidbody2D>();
+        arrow.AddComponent<ArrowBulletRotation>().Fire(new Vector2(-1f, 0.5f));
+
+        Vector3 at = arrow.transform.position;
+        Assert.True(arrow.transform.TransformPoint(Vector3.right).x < at.x);
+        Assert.True(arrow.transform.TransformPoint(Vector3.up).y > at.y);
     }
 }
