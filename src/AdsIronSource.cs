@@ -80,7 +80,9 @@ public class AdsIronSource : Singleton<AdsIronSource>
 
     void RewardedVideoAdShowFailedEvent(IronSourceError obj)
     {
-        // Drops the callback on a failed show, so the caller is never told the video ended.
+        // A failed show ends with no reward, so the caller is told UserCancel.
+        if (mOnAdsVideoEnd != null)
+            mOnAdsVideoEnd(AdsVideoEndError.UserCancel);
         mOnAdsVideoEnd = null;
     }
 
@@ -203,6 +205,8 @@ public class AdsIronSource : Singleton<AdsIronSource>
 
     void InterstitialAdShowFailedEvent(IronSourceError obj)
     {
+        // A failed show ends as a close does, so the waiting game flow goes on.
+        InterstitialAdClosedEvent();
     }
 
     void InterstitialAdShowSucceededEvent()
@@ -221,12 +225,10 @@ public class AdsIronSource : Singleton<AdsIronSource>
 
     void BannerAdScreenDismissedEvent()
     {
-        mIsBannerShowing = false;
     }
 
     void BannerAdScreenPresentedEvent()
     {
-        mIsBannerShowing = true;
     }
 
     void BannerAdClickedEvent()
@@ -256,11 +258,13 @@ public class AdsIronSource : Singleton<AdsIronSource>
         if (AdsManager.IsRemoveAds)
             return;
         IronSource.Agent.displayBanner();
+        mIsBannerShowing = true;
     }
 
     public void HideBanner()
     {
         IronSource.Agent.hideBanner();
+        mIsBannerShowing = false;
     }
 
     public bool IsBannerShowing()
