@@ -43,9 +43,9 @@ public class UiPool : MonoBehaviour
         // At most 10 icons; a price of 25 gives step 2, so the loop spawns 13 icons, twelve worth
         // 2 and a last one worth 1.
         int numItem = 10;
-        // A price of zero or below never enters the loop and adds nothing, and the division below
-        // only runs with a non-zero numItem when price is positive.
-        if (price < 10)
+        // A price of zero or below keeps numItem at 10, so the division below is safe and the loop
+        // adds nothing.
+        if (price < 10 && price > 0)
         {
             numItem = price;
         }
@@ -85,12 +85,12 @@ public class UiPool : MonoBehaviour
                       // The total grows only once the icon lands, so the counter climbs icon by
                       // icon.
                       GameData.TotalRock += stepValue;
-                  });
+                  }).SetUpdate(true);
                    Pool.Despawn(voso);
                }).SetUpdate(true);
 
-            // Staggers the spawns 0.1 s apart.
-            yield return new WaitForSeconds(0.1f);
+            // Staggers the spawns 0.1 s apart in real time.
+            yield return new WaitForSecondsRealtime(0.1f);
         }
     }
 
@@ -130,11 +130,11 @@ public class UiPool : MonoBehaviour
                     image.DOFade(1, 0.2f).OnComplete(() =>
                     {
                         GameData.TotalDiamond += stepValue;
-                    });
+                    }).SetUpdate(true);
                     Pool.Despawn(voso);
                 }).SetUpdate(true);
 
-            yield return new WaitForSeconds(0.1f);
+            yield return new WaitForSecondsRealtime(0.1f);
         }
     }
 

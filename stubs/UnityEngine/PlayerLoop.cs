@@ -181,6 +181,18 @@ namespace UnityEngine
         public override bool keepWaiting => !m_Predicate();
     }
 
+    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float m_WakeTime;
+
+        public WaitForSecondsRealtime(float time)
+        {
+            m_WakeTime = Time.realtimeSinceStartup + time;
+        }
+
+        public override bool keepWaiting => Time.realtimeSinceStartup < m_WakeTime;
+    }
+
     /// <summary>
     /// A running coroutine: what it waits for, and whether it is done. A nested routine runs as a coroutine
     /// of its own that this one waits for.
