@@ -48,6 +48,7 @@ public class MapManager : MonoBehaviour
     void OnDestroy()
     {
         ActionPhase.EventOnStartGame -= OnStartGame;
+        ActionPhase.EventOnStopGame -= OnStopGame;
     }
 
     void OnStartGame()

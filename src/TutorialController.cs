@@ -51,13 +51,14 @@ public class TutorialController : MonoBehaviour
 
    void OnMoveLeft()
    {
+      // Left input during the move-right step must not fill the shared hold timer.
+      if (TutorialState != TutorialState.MoveLeft) return;
       if (_countTime < 0.5f)
       {
          _countTime += Time.deltaTime;
          return;
       }
 
-      if (TutorialState != TutorialState.MoveLeft) return;
       HideMoveTutorial();
       ShowAttackTutorial();
       TouchHandler.OnMoveLeft -= OnMoveLeft;
