@@ -13,29 +13,29 @@ public class DoubleBullet : BaseBullet
 	{
 		var pool = GetComponent<PooledObject>().Pool;
 		// Two spawn offsets that mirror each other about _pos. For example, dir (0.6,0.8) gives
-		// val1 (-0.12,0.16) and val2 (0.12,-0.16).
-		var val1 = new Vector3(-_dir.x, _dir.y) * 0.2f;
-		var val2 = new Vector3(_dir.x, -_dir.y) * 0.2f;
+		// secondOffset (-0.12,0.16) and firstOffset (0.12,-0.16).
+		var secondOffset = new Vector3(-_dir.x, _dir.y) * 0.2f;
+		var firstOffset = new Vector3(_dir.x, -_dir.y) * 0.2f;
 		var bullet = pool.GetObject().GetComponent<BaseBullet>();
-		bullet.SetPos(_pos + val2);
+		bullet.SetPos(_pos + firstOffset);
 		bullet.TrajectoryHandler.Fire(_force, _dir);
 		bullet.RotationHandler.Fire(_dir);
 		bullet.InitPosition(SingletonMono<ActionPhase>.instance.Player.transform.position, targetPosition);
 		// The coroutine runs on the pooled bullet, so it lives and stops with that bullet rather
 		// than with this prefab instance.
-		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, 3));
+		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, HideColliderDistance));
 		bullet.IsEnemyBullet = isEnemyBullet;
 		bullet.SetLayerMask(!isEnemyBullet);
 		bullet.BulletType = type;
 
 		bullet = pool.GetObject().GetComponent<BaseBullet>();
-		bullet.SetPos(_pos + val1);
+		bullet.SetPos(_pos + secondOffset);
 		// The second bullet is 5% stronger and tilted up by 0.1, so the two arcs separate instead
 		// of overlapping.
 		bullet.TrajectoryHandler.Fire(_force * 1.05f, _dir + Vector2.up * 0.1f);
 		bullet.RotationHandler.Fire(_dir);
 		bullet.InitPosition(SingletonMono<ActionPhase>.instance.Player.transform.position, targetPosition);
-		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, 3));
+		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, HideColliderDistance));
 		bullet.IsEnemyBullet = isEnemyBullet;
 		bullet.SetLayerMask(!isEnemyBullet);
 		bullet.BulletType = type;
@@ -45,24 +45,24 @@ public class DoubleBullet : BaseBullet
 	{
 		var pool = GetComponent<PooledObject>().Pool;
 		var normalized = _forceVector.normalized;
-		var val1 = new Vector3(-normalized.x, normalized.y) * 0.2f;
-		var val2 = new Vector3(normalized.x, -normalized.y) * 0.2f;
+		var secondOffset = new Vector3(-normalized.x, normalized.y) * 0.2f;
+		var firstOffset = new Vector3(normalized.x, -normalized.y) * 0.2f;
 		var bullet = pool.GetObject().GetComponent<BaseBullet>();
-		bullet.SetPos(_pos + val2);
+		bullet.SetPos(_pos + firstOffset);
 		bullet.TrajectoryHandler.Fire(_forceVector);
 		bullet.RotationHandler.Fire(_forceVector);
 		bullet.InitPosition(SingletonMono<ActionPhase>.instance.Player.transform.position, targetPosition);
-		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, 3));
+		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, HideColliderDistance));
 		bullet.IsEnemyBullet = isEnemyBullet;
 		bullet.SetLayerMask(!isEnemyBullet);
 
 		bullet = pool.GetObject().GetComponent<BaseBullet>();
-		bullet.SetPos(_pos + val1);
+		bullet.SetPos(_pos + secondOffset);
 		// Here the raw force vector gets 0.5 upward to separate the second arc.
 		bullet.TrajectoryHandler.Fire(_forceVector + Vector2.up * 0.5f);
 		bullet.RotationHandler.Fire(_forceVector);
 		bullet.InitPosition(SingletonMono<ActionPhase>.instance.Player.transform.position, targetPosition);
-		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, 3));
+		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, HideColliderDistance));
 		bullet.IsEnemyBullet = isEnemyBullet;
 		bullet.SetLayerMask(!isEnemyBullet);
 	}
@@ -71,27 +71,27 @@ public class DoubleBullet : BaseBullet
 	{
 		// Velocity is computed once, so both bullets aim at the same target with the same flight
 		// time.
-		var vector2 = TrajectoryHandler.CalculateAutoFire(_pos, _target, _flytime);
-		var normalized = vector2.normalized;
-		var val1 = new Vector3(-normalized.x, normalized.y) * 0.2f;
-		var val2 = new Vector3(normalized.x, -normalized.y) * 0.2f;
+		var velocity = TrajectoryHandler.CalculateAutoFire(_pos, _target, _flytime);
+		var normalized = velocity.normalized;
+		var secondOffset = new Vector3(-normalized.x, normalized.y) * 0.2f;
+		var firstOffset = new Vector3(normalized.x, -normalized.y) * 0.2f;
 		var pool = GetComponent<PooledObject>().Pool;
 		var bullet = pool.GetObject().GetComponent<BaseBullet>();
-		bullet.SetPos(_pos + val2);
-		bullet.TrajectoryHandler.Fire(vector2);
+		bullet.SetPos(_pos + firstOffset);
+		bullet.TrajectoryHandler.Fire(velocity);
 		bullet.RotationHandler.Fire(normalized);
 		bullet.InitPosition(SingletonMono<ActionPhase>.instance.Player.transform.position, targetPosition);
-		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, 3));
+		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, HideColliderDistance));
 		bullet.IsEnemyBullet = IsEnemyBullet;
 		bullet.SetLayerMask(!IsEnemyBullet);
 
 		bullet = pool.GetObject().GetComponent<BaseBullet>();
-		bullet.SetPos(_pos + val1);
+		bullet.SetPos(_pos + secondOffset);
 		// 4% extra speed on the second bullet spreads the two landing points.
-		bullet.TrajectoryHandler.Fire(vector2 * 1.04f);
+		bullet.TrajectoryHandler.Fire(velocity * 1.04f);
 		bullet.RotationHandler.Fire(normalized);
 		bullet.InitPosition(SingletonMono<ActionPhase>.instance.Player.transform.position, targetPosition);
-		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, 3));
+		bullet.StartCoroutine(bullet.CRSetColliderStatusByRange(true, HideColliderDistance));
 		bullet.IsEnemyBullet = IsEnemyBullet;
 		bullet.SetLayerMask(!IsEnemyBullet);
 	}

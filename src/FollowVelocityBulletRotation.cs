@@ -23,37 +23,36 @@ public class FollowVelocityBulletRotation : BaseBulletRotation
 		}
 
 		var normalized = mBody.velocity.normalized;
-		// 57.29578 converts radians to degrees. Adding 180 when mirrored keeps the flipped sprite
-		// pointing along its flight.
-		var num = Mathf.Atan2(normalized.y, normalized.x) * 57.29578f;
-		if (transform.localScale.x < 0.0)
+		// Adding 180 when mirrored keeps the flipped sprite pointing along its flight.
+		var angle = Mathf.Atan2(normalized.y, normalized.x) * Mathf.Rad2Deg;
+		if (transform.localScale.x < 0)
 		{
-			num += 180f;
+			angle += 180f;
 		}
 
-		transform.rotation = Quaternion.AngleAxis(num + mCurrentOffset, Vector3.forward);
+		transform.rotation = Quaternion.AngleAxis(angle + mCurrentOffset, Vector3.forward);
 		// The offset eases from 0 to its target over 0.4 s, because t grows 2.5 per second and
 		// Lerp clamps at 1.
 		mCurrentTime += Time.deltaTime * 2.5f;
-		var num2 = transform.localScale.x >= 0.0 ? AngleOffset : 180f + AngleOffset;
-		num2 %= 360f;
-		if (mCurrentOffset != num2)
+		var targetOffset = transform.localScale.x >= 0 ? AngleOffset : 180f + AngleOffset;
+		targetOffset %= 360f;
+		if (mCurrentOffset != targetOffset)
 		{
-			mCurrentOffset = Mathf.Lerp(0f, num2, mCurrentTime);
+			mCurrentOffset = Mathf.Lerp(0f, targetOffset, mCurrentTime);
 		}
 	}
 
 	public override void Fire(Vector2 _dir)
 	{
 		// Left-going shots are mirrored. Re-enabling hands rotation back to Update.
-		transform.localScale = new Vector3(_dir.x >= 0.0 ? 1 : -1, 1f, 1f);
-		var num = Mathf.Atan2(_dir.y, _dir.x) * 57.29578f;
-		if (transform.localScale.x < 0.0)
+		transform.localScale = new Vector3(_dir.x >= 0 ? 1 : -1, 1f, 1f);
+		var angle = Mathf.Atan2(_dir.y, _dir.x) * Mathf.Rad2Deg;
+		if (transform.localScale.x < 0)
 		{
-			num += 180f;
+			angle += 180f;
 		}
 
-		transform.rotation = Quaternion.AngleAxis(num, Vector3.forward);
+		transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
 		enabled = true;
 	}
 }

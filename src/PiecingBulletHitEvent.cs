@@ -17,16 +17,16 @@ public class PiecingBulletHitEvent : BaseBulletHitEvent
 		}
 
 		base.OnHit(character, part);
-		var vector = transform.rotation * Vector3.right;
-		// Depth grows with force squared. Force (10,0) gives d 0.1, and times PieceValue 0.1 that
-		// is 0.01 units.
-		var d = mLastForceVector.sqrMagnitude * 0.001f;
-		var vector2 = new Vector3(vector.x, vector.y).normalized * PieceValue * d;
-		transform.position += vector2;
+		var facing = transform.rotation * Vector3.right;
+		// Depth grows with force squared. Force (10,0) gives depth 0.1, and times PieceValue 0.1
+		// that is 0.01 units.
+		var depth = mLastForceVector.sqrMagnitude * 0.001f;
+		var push = new Vector3(facing.x, facing.y).normalized * PieceValue * depth;
+		transform.position += push;
 		mBody.bodyType = RigidbodyType2D.Kinematic;
 		mBody.velocity = Vector3.zero;
 		mBody.angularVelocity = 0f;
-		transform.SetParent(part.gameObject.transform);
+		transform.SetParent(part.transform);
 	}
 
 	/// <summary>

@@ -15,17 +15,16 @@ public class SlashBulletHitEvent : BaseBulletHitEvent
 		}
 
 		base.OnHit(character, part);
-		var vector = transform.rotation * Vector3.right;
-		// Force (20,0) gives d 0.4, and times 0.05 that is a 0.02-unit push.
-		var d = mLastForceVector.sqrMagnitude * 0.001f;
-		var vector2 =
+		// Force (20,0) gives depth 0.4, and times 0.05 that is a 0.02-unit push.
+		var depth = mLastForceVector.sqrMagnitude * 0.001f;
+		var push =
 			new Vector3(mLastForceVector.x, mLastForceVector.y).normalized *
 			PieceValue *
-			d;
-		transform.position += vector2;
+			depth;
+		transform.position += push;
 		mBody.bodyType = RigidbodyType2D.Kinematic;
 		mBody.velocity = Vector3.zero;
 		mBody.angularVelocity = 0f;
-		transform.SetParent(part.gameObject.transform);
+		transform.SetParent(part.transform);
 	}
 }
