@@ -11,7 +11,7 @@ public class AttackTutorial : MonoBehaviour
     public AimDot AimLine;
     private Vector2[] newLine;
     public Player Player;
-    private Vector3 mTemp;
+    private Vector3 mPullPosition;
 
     void Awake()
     {
@@ -24,15 +24,15 @@ public class AttackTutorial : MonoBehaviour
 
     void Update()
     {
-        mTemp = Player.GetTempPosition(Hand.position);
-        float distance = Player.GetDistance(mTemp);
+        mPullPosition = Player.GetPullPosition(Hand.position);
+        float distance = Player.GetDistance(mPullPosition);
 
-        DisplayTrajectoryLineRenderer2(distance);
+        DisplayTrajectoryLine(distance);
     }
 
-    private void DisplayTrajectoryLineRenderer2(float distance)
+    private void DisplayTrajectoryLine(float distance)
     {
-        newLine = Player.GetCurrentBulletPrefab().TrajectoryHandler.GetTrajactoryLine(Player.FirePosition.transform.position, Player.FirePosition.transform.position - mTemp, distance, 5f);
+        newLine = Player.GetCurrentBulletPrefab().TrajectoryHandler.GetTrajactoryLine(Player.FirePosition.transform.position, Player.FirePosition.transform.position - mPullPosition, distance, 5f);
         // Draws at most 10 points of the path; with no path the line is hidden.
         int numPoint = newLine == null ? 0 : (newLine.Length < 10 ? newLine.Length : 10);
         if (newLine != null)

@@ -18,7 +18,7 @@ public class Player : BaseCharacter
 	public AimDot AimLine;
 	public GameObject AimDotPrefab;
 	private bool isAiming;
-	private Vector3 mTemp;
+	private Vector3 mPullPosition;
 	private const float AimMinDistance = 0.5f;
 	private const float AimMaxDistance = 3.5f;
 	private const float AimMinForce = 0.5f;
@@ -61,60 +61,55 @@ public class Player : BaseCharacter
 		}
 
 		isAiming = true;
-		var vector2 = (Vector2)FirePosition.transform.position;
-		var num = Utility.AngleOffAroundAxis(Vector2.up, vector2 - touchLocation, Vector3.forward, false);
-		// Only angles strictly between 0 and 110 degrees are accepted. Outside them, mTemp and the
-		// preview keep their last values.
-		if (num > 0 && num < 110.0)
+		var firePosition = (Vector2)FirePosition.transform.position;
+		var angle = Utility.AngleOffAroundAxis(Vector2.up, firePosition - touchLocation, Vector3.forward, false);
+		// Only angles strictly between 0 and 110 degrees are accepted. Outside them, mPullPosition
+		// and the preview keep their last values.
+		if (angle > 0 && angle < 110f)
 		{
-			if (Vector2.Distance(touchLocation, vector2) > 3.5f)
+			if (Vector2.Distance(touchLocation, firePosition) > AimMaxDistance)
 			{
-				var normalized = (touchLocation - vector2).normalized;
-				var val2 = normalized * 3.5f + vector2;
-				mTemp = val2;
+				var normalized = (touchLocation - firePosition).normalized;
+				mPullPosition = normalized * AimMaxDistance + firePosition;
 			}
-			else if (Vector2.Distance(touchLocation, vector2) < 0.5f)
+			else if (Vector2.Distance(touchLocation, firePosition) < AimMinDistance)
 			{
-				var normalized = (touchLocation - vector2).normalized;
-				var val2 = normalized * 0.5f + vector2;
-				mTemp = val2;
+				var normalized = (touchLocation - firePosition).normalized;
+				mPullPosition = normalized * AimMinDistance + firePosition;
 			}
 			else
 			{
-				mTemp = touchLocation;
+				mPullPosition = touchLocation;
 			}
 
 			// Maps clamped distance 0.5 to 3.5 onto force 0.5 to 2. A 2-unit pull gives
 			// 1.5/3*1.5+0.5 = 1.25. ShootBullet and GetDistance use the same formula.
-			var distance = (Vector2.Distance(vector2, mTemp) - 0.5f) / 3f * 1.5f + 0.5f;
-			DisplayTrajectoryLineRenderer2(distance);
+			var distance = (Vector2.Distance(firePosition, mPullPosition) - AimMinDistance) / 3f * 1.5f + AimMinForce;
+			DisplayTrajectoryLine(distance);
 		}
 	}
 
 	public float GetDistance(Vector3 pos1)
 	{
-		var num = (Vector2.Distance(FirePosition.transform.position, pos1) - 0.5f) / 3f * 1.5f + 0.5f;
-		return num;
+		return (Vector2.Distance(FirePosition.transform.position, pos1) - AimMinDistance) / 3f * 1.5f + AimMinForce;
 	}
 
 	/// <summary>
 	/// Same clamp as UpdateAim, but it changes no state.
 	/// </summary>
-	public Vector2 GetTempPosition(Vector2 touchLocation)
+	public Vector2 GetPullPosition(Vector2 touchLocation)
 	{
 		Vector2 result;
-		var vector2 = (Vector2)FirePosition.transform.position;
-		if (Vector2.Distance(touchLocation, vector2) > 3.5f)
+		var firePosition = (Vector2)FirePosition.transform.position;
+		if (Vector2.Distance(touchLocation, firePosition) > AimMaxDistance)
 		{
-			var normalized = (touchLocation - vector2).normalized;
-			var val2 = normalized * 3.5f + vector2;
-			result = val2;
+			var normalized = (touchLocation - firePosition).normalized;
+			result = normalized * AimMaxDistance + firePosition;
 		}
-		else if (Vector2.Distance(touchLocation, vector2) < 0.5f)
+		else if (Vector2.Distance(touchLocation, firePosition) < AimMinDistance)
 		{
-			var normalized = (touchLocation - vector2).normalized;
-			var val2 = normalized * 0.5f + vector2;
-			result = val2;
+			var normalized = (touchLocation - firePosition).normalized;
+			result = normalized * AimMinDistance + firePosition;
 		}
 		else
 		{
@@ -142,22 +137,22 @@ public class Player : BaseCharacter
 
 		AimLine.gameObject.SetActive(false);
 		PlayAnim(ShootAnim);
-		var force = (Vector2.Distance(FirePosition.transform.position, mTemp) - 0.5f) / 3f * 1.5f +
-		            0.5f;
+		var force = (Vector2.Distance(FirePosition.transform.position, mPullPosition) - AimMinDistance) / 3f * 1.5f +
+		            AimMinForce;
 		// The direction runs from the pull point back to the fire position, opposite the drag.
-		var normalized = (Vector2)(FirePosition.transform.position - mTemp);
-		currentBulletPrefab.Fire(FirePosition.transform.position, force, normalized.normalized,
+		var direction = (Vector2)(FirePosition.transform.position - mPullPosition);
+		currentBulletPrefab.Fire(FirePosition.transform.position, force, direction.normalized,
 			(BulletType)GameController.Instance.CurrentSelectWeapon, false,
 			SingletonMono<ActionPhase>.instance.MinPosition());
 		SoundController.Instance.PlayAttackWeaponSound((BulletType)GameController.Instance.CurrentSelectWeapon);
 	}
 
-	private void DisplayTrajectoryLineRenderer2(float distance)
+	private void DisplayTrajectoryLine(float distance)
 	{
 		newLine = currentBulletPrefab.TrajectoryHandler.GetTrajactoryLine(FirePosition.transform.position,
-			FirePosition.transform.position - mTemp, distance, AimLine.TimeStep);
+			FirePosition.transform.position - mPullPosition, distance, AimLine.TimeStep);
 		// The preview draws at most 30 points.
-		var num = newLine.Length < 30
+		var numPoint = newLine.Length < 30
 			? newLine.Length
 			: 30;
 		if (newLine != null)
@@ -166,8 +161,8 @@ public class Player : BaseCharacter
 			// points.
 			AimPosition.transform.position = newLine[1];
 			AimLine.gameObject.SetActive(true);
-			AimLine.SetPositionCount(num);
-			for (var i = 0; i < num; i++)
+			AimLine.SetPositionCount(numPoint);
+			for (var i = 0; i < numPoint; i++)
 			{
 				AimLine.SetPosition(i, newLine[i]);
 			}
@@ -202,14 +197,13 @@ public class Player : BaseCharacter
 	public void UpdateSkin()
 	{
 		var info = GameData.Instance.SkinInfors.Skins[GameController.Instance.CurrentSkin];
-		var data = skeletonAnimation;
-		data.Skeleton.SetSkin(info.Skin);
-		data.loop = true;
+		skeletonAnimation.Skeleton.SetSkin(info.Skin);
+		skeletonAnimation.loop = true;
 		// An empty slot name clears that attachment.
-		data.Skeleton.SetAttachment("MatNa", string.IsNullOrEmpty(info.MatNa) ? null : info.MatNa);
-		data.Skeleton.SetAttachment("Ao", string.IsNullOrEmpty(info.Ao) ? null : info.Ao);
-		data.Skeleton.SetAttachment("VayKho", string.IsNullOrEmpty(info.VayKho) ? null : info.VayKho);
-		data.Skeleton.SetAttachment("Non", string.IsNullOrEmpty(info.Non) ? null : info.Non);
+		skeletonAnimation.Skeleton.SetAttachment("MatNa", string.IsNullOrEmpty(info.MatNa) ? null : info.MatNa);
+		skeletonAnimation.Skeleton.SetAttachment("Ao", string.IsNullOrEmpty(info.Ao) ? null : info.Ao);
+		skeletonAnimation.Skeleton.SetAttachment("VayKho", string.IsNullOrEmpty(info.VayKho) ? null : info.VayKho);
+		skeletonAnimation.Skeleton.SetAttachment("Non", string.IsNullOrEmpty(info.Non) ? null : info.Non);
 	}
 
 	public void SetMaxHP()
