@@ -1,17 +1,12 @@
 /// <summary>
-/// The four weapons, in the order the bullet caches and the weapon catalogue use. The later names
-/// are other names some scripts use for the same values.
+/// The four weapons, in the order the bullet caches and the weapon catalogue use.
 /// </summary>
 public enum BulletType
 {
     Spear,
     Bow,
     Hammer,
-    Knife,
-    BowWeapon = Bow,
-    Bullet = Spear,
-    Missile = Bow,
-    LightningBeam = Hammer
+    Knife
 }
 
 /// <summary>

@@ -68,7 +68,7 @@ public class MyPoolManager : SingletonMono<MyPoolManager>
         {
             SpearCaches[i].BuildCache();
         }
-        BulletCaches[(int)BulletType.BowWeapon] = BowCaches;
+        BulletCaches[(int)BulletType.Bow] = BowCaches;
         for (int i = 0; i < BowCaches.Length; i++)
         {
             BowCaches[i].BuildCache();

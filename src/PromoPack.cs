@@ -70,25 +70,25 @@ public class PromoPack : MonoBehaviour
         PromoPackInfor CurData = GameData.Instance.PromoPackInfors[index];
         UnityIap.Instance.BuyConsumable(CurData.IapKey, () =>
         {
-            // Pack 0 gives skin 1 and weapon level 4 for Bullet; pack 1 adds skins 2 and 3 plus
-            // level 4 for Missile and LightningBeam.
+            // Pack 0 gives skin 1 and weapon level 4 for Spear; pack 1 adds skins 2 and 3 plus
+            // level 4 for Bow and Hammer.
             if (index == 0)
             {
                 GameData.Instance.SkinDatas.UnlockItem(1);
-                GameData.Instance.WeaponDatas.Weapons[(int)BulletType.Bullet].Levels[4].IsUnlock = true;
-                GameData.Instance.WeaponDatas.Weapons[(int)BulletType.Bullet].SaveData();
+                GameData.Instance.WeaponDatas.Weapons[(int)BulletType.Spear].Levels[4].IsUnlock = true;
+                GameData.Instance.WeaponDatas.Weapons[(int)BulletType.Spear].SaveData();
             }
             else if (index == 1)
             {
                 GameData.Instance.SkinDatas.UnlockItem(1);
                 GameData.Instance.SkinDatas.UnlockItem(2);
                 GameData.Instance.SkinDatas.UnlockItem(3);
-                GameData.Instance.WeaponDatas.Weapons[(int)BulletType.Bullet].Levels[4].IsUnlock = true;
-                GameData.Instance.WeaponDatas.Weapons[(int)BulletType.Missile].Levels[4].IsUnlock = true;
-                GameData.Instance.WeaponDatas.Weapons[(int)BulletType.LightningBeam].Levels[4].IsUnlock = true;
-                GameData.Instance.WeaponDatas.Weapons[(int)BulletType.Bullet].SaveData();
-                GameData.Instance.WeaponDatas.Weapons[(int)BulletType.Missile].SaveData();
-                GameData.Instance.WeaponDatas.Weapons[(int)BulletType.LightningBeam].SaveData();
+                GameData.Instance.WeaponDatas.Weapons[(int)BulletType.Spear].Levels[4].IsUnlock = true;
+                GameData.Instance.WeaponDatas.Weapons[(int)BulletType.Bow].Levels[4].IsUnlock = true;
+                GameData.Instance.WeaponDatas.Weapons[(int)BulletType.Hammer].Levels[4].IsUnlock = true;
+                GameData.Instance.WeaponDatas.Weapons[(int)BulletType.Spear].SaveData();
+                GameData.Instance.WeaponDatas.Weapons[(int)BulletType.Bow].SaveData();
+                GameData.Instance.WeaponDatas.Weapons[(int)BulletType.Hammer].SaveData();
             }
             else if (index == 2)
             {
