@@ -63,11 +63,10 @@ public class AdsIronSource : Singleton<AdsIronSource>
             LoadBanner();
             // Hides the banner as soon as a purchase flips IsRemoveAds to true; it does nothing
             // when the flag turns false.
-            AdsManager.OnRemoveAdsChanged += new Action(() => 
+            AdsManager.OnRemoveAdsChanged += () => 
             { 
                 if(AdsManager.IsRemoveAds) HideBanner(); 
-            }
-            );
+            };
         }
 
         IronSource.Agent.validateIntegration();

@@ -31,44 +31,44 @@ public class EffectManager : MonoBehaviour
 
     public void SpawnScoreUp(Vector3 position, int score)
     {
-        var prefab = EffectPool.Pool.Spawn(ScoreUp).GetComponent<ScoreUp>();
-        prefab.InitScore(position, score);
+        var effect = EffectPool.Pool.Spawn(ScoreUp).GetComponent<ScoreUp>();
+        effect.InitScore(position, score);
     } 
 
     public void SpawnEnemyDie( Vector3 position )
     {
-        var prefab = EffectPool.Pool.Spawn(EnemyDie);
-        prefab.position = position;
+        var effect = EffectPool.Pool.Spawn(EnemyDie);
+        effect.position = position;
     }
 
     public void SpawnRip( Vector3 position )
     {
-        var prefab = EffectPool.Pool.Spawn(Rip);
-        prefab.position = position;
+        var effect = EffectPool.Pool.Spawn(Rip);
+        effect.position = position;
     }
 
     public void SpawnHeadShoot(Vector3 position)
     {
         position += new Vector3(0, 0.5f);
-        var prefab = EffectPool.Pool.Spawn(HeadShoot);
-        prefab.position = position;
+        var effect = EffectPool.Pool.Spawn(HeadShoot);
+        effect.position = position;
 
     }
 
     public Transform SpawnPlayerDie(Vector3 position)
     {
-        var prefab = EffectPool.Pool.Spawn(PlayerDie);
-        prefab.position = position;
+        var effect = EffectPool.Pool.Spawn(PlayerDie);
+        effect.position = position;
 
-        return prefab;
+        return effect;
     }
 
     public Transform SpawnWeaponShadow(Vector3 position)
     {
-        var prefab = EffectPool.Pool.Spawn(WeaponShadow);
-        prefab.position = position;
+        var effect = EffectPool.Pool.Spawn(WeaponShadow);
+        effect.position = position;
         
-        return prefab;
+        return effect;
     }
 
     public Transform GetWeaponTrail()
@@ -84,7 +84,7 @@ public class EffectManager : MonoBehaviour
 
     IEnumerator DelaySpawnFireworkEffect()
     {
-        var _wait = new WaitForSeconds(Random.Range(0.3f, 0.5f));
+        var wait = new WaitForSeconds(Random.Range(0.3f, 0.5f));
         int time = 5;
         for (int i = 0; i < time; i++)
         {
@@ -92,8 +92,8 @@ public class EffectManager : MonoBehaviour
             for (int j = 0; j < number; j++)
             {
                 var firework = Instantiate(FireworksOnCompleted[Random.Range(0, FireworksOnCompleted.Count)]);
-                var cameraTf = Camera.main.transform.position;
-                firework.transform.position = new Vector3(cameraTf.x + Random.Range(-10f, 10f), cameraTf.y + Random.Range(-5f, 5f), 0);
+                var cameraPosition = Camera.main.transform.position;
+                firework.transform.position = new Vector3(cameraPosition.x + Random.Range(-10f, 10f), cameraPosition.y + Random.Range(-5f, 5f), 0);
                 _listFireworksSpawned.Add(firework);
 
                 DOVirtual.DelayedCall(2f, () =>
@@ -103,7 +103,7 @@ public class EffectManager : MonoBehaviour
                 });
             }
 
-            yield return _wait; 
+            yield return wait; 
         }
     }
 
@@ -123,9 +123,9 @@ public class EffectManager : MonoBehaviour
 
     public void SpawnHitEffect(Vector3 position)
     {
-        var prefab = EffectPool.Pool.Spawn(HitEffect);
-        prefab.position = position;
-        prefab.eulerAngles = new Vector3(0, 270, 90);
+        var effect = EffectPool.Pool.Spawn(HitEffect);
+        effect.position = position;
+        effect.eulerAngles = new Vector3(0, 270, 90);
 
     }
 }

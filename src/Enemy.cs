@@ -246,8 +246,7 @@ public class Enemy : BaseCharacter {
 
     public override bool OnDealDamage(float _damage)
     {
-        var status = base.OnDealDamage(_damage);
-        return status;
+        return base.OnDealDamage(_damage);
     }
 
 }

@@ -81,19 +81,19 @@ public class LevelPage : PageBase
     {
         // Counts only the leading run of open levels. Open, open, locked, open gives 1.
         int lastLevelUnlockIndex = -1;
-        bool firstWeaponUnlock = true;
+        bool isLeadingRun = true;
         for (int i = 0, length = Levels.Count; i < length; i++)
         {
             if (Levels[i].UpdateState())
             {
-                if(firstWeaponUnlock)
+                if(isLeadingRun)
                 {
                     lastLevelUnlockIndex++;
                 }
             }
             else
             {
-                firstWeaponUnlock = false;
+                isLeadingRun = false;
             }
         }
 

@@ -31,8 +31,7 @@ public class OfflineEarningManager : MonoBehaviour
         {
             // When nothing is saved the default is "now", so a first launch finds about zero
             // seconds elapsed and grants nothing.
-            var t = long.Parse(PlayerPrefs.GetString("LastTimeQuit", GetDateTimeString().ToString()));
-            return t;
+            return long.Parse(PlayerPrefs.GetString("LastTimeQuit", GetDateTimeBinary().ToString()));
         }
         set
         {
@@ -40,7 +39,7 @@ public class OfflineEarningManager : MonoBehaviour
         }
     }
     
-    public long GetDateTimeString()
+    public long GetDateTimeBinary()
     {
         return DateTime.Now.ToBinary();
     }
@@ -66,14 +65,14 @@ public class OfflineEarningManager : MonoBehaviour
         {
             // One unit is granted per 15 minutes: 2 hours gives 8 and the 12-hour cap gives 48;
             // anything over 300 seconds yields at least 1.
-            int num = (int)(second / 60 / 15);
-            if (num < 1) num = 1;
+            int reward = (int)(second / 60 / 15);
+            if (reward < 1) reward = 1;
             if (GameController.GameState != GameState.Playing && GameController.GameState != GameState.Gameover)
             {
                 UiManager.Instance.ShowTotalCoin();
             }
             
-            UiManager.Instance.OfflineRewardPage.ShowPopup(num);
+            UiManager.Instance.OfflineRewardPage.ShowPopup(reward);
         }
     }
 

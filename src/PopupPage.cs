@@ -75,10 +75,10 @@ public class PopupPage : PageBase
         TxtDiamond.text = "0";
         // Score counts up over 0.5 s; the diamond count starts after a 0.5 s delay, so they run
         // one after the other.
-        DOVirtual.Float(0, (float)GameController.Score, .5f, (score) => {
+        DOVirtual.Float(0, GameController.Score, .5f, (score) => {
             TxtScore.text = ((int)score).ToString();
         }).SetEase(Ease.Linear);
-        DOVirtual.Float(0, (float)GameController.Diamond, .5f, (diamond) => {
+        DOVirtual.Float(0, GameController.Diamond, .5f, (diamond) => {
             TxtDiamond.text = ((int)diamond).ToString();
         }).SetEase(Ease.Linear).SetDelay(.5f); ;
         // Rock particles fly only when the score is above 10.

@@ -81,10 +81,10 @@ public class TutorialController : MonoBehaviour
    
    public void ShowAttackTutorial()
    {
-        var fl = Instantiate(AttackTutorialPrefab).GetComponent<FollowTarget>();
-        fl.Target = ActionPhase.instance.Player.FirePosition;
-        fl.GetComponent<AttackTutorial>().Player = ActionPhase.instance.Player;
-      _curAttackTutorial = fl.gameObject;
+        var followTarget = Instantiate(AttackTutorialPrefab).GetComponent<FollowTarget>();
+        followTarget.Target = ActionPhase.instance.Player.FirePosition;
+        followTarget.GetComponent<AttackTutorial>().Player = ActionPhase.instance.Player;
+      _curAttackTutorial = followTarget.gameObject;
    }
    public void ShowMoveTutorial(Vector3 position,bool isRight)
    {

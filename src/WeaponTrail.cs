@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class WeaponTrail : MonoBehaviour
@@ -32,7 +31,7 @@ public class WeaponTrail : MonoBehaviour
 		_trailRenderer.startWidth = _width;
 		var baseBulletHitEvent = GetComponent<BaseBulletHitEvent>();
 		// Hit events switch the trail off. OnEnable turns it back on when the object is reused.
-		baseBulletHitEvent.OnHideTrail += (Action)(() => _trailRenderer.enabled = false);
+		baseBulletHitEvent.OnHideTrail += () => _trailRenderer.enabled = false;
 	}
 
 	private void OnEnable()
